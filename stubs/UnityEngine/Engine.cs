@@ -307,7 +307,7 @@ namespace UnityEngine
 			foreach (var timer in timers.Where(t => time >= t.due - 1e-6).ToList())
 			{
 				timers.Remove(timer);
-				if (timer.go == null || timer.go.activeInHierarchy)
+				if (ReferenceEquals(timer.go, null) || timer.go.activeInHierarchy)
 					try { timer.action(); } catch (Exception e) { Error(e); }
 			}
 			while (destroys.Count > 0)
