@@ -1324,6 +1324,10 @@ public class LevelManager : MonoBehaviour
             {
                 ContinuesCountDownTime();
             }
+            if (GridManager.LEVEL_SELECTED <= 4 || GridManager.LEVEL_SELECTED == 16 || GridManager.LEVEL_SELECTED == 18)
+            {
+                StartCoroutine(ShowTutorial());
+            }
 			GameManager.is_move_down=false;
             menuStart.GetComponent<Animator>().SetInteger("state", 1);
             blackoverlay.SetActive(false);

@@ -61,9 +61,10 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (active == value) return;
-			bool was = activeInHierarchy;
+			// OnDisable runs while the object still counts as active, so it can reach its children.
+			if (!value && activeInHierarchy) Engine.ActiveChanged(this, false);
 			active = value;
-			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
+			if (value && activeInHierarchy) Engine.ActiveChanged(this, true);
 		}
 
 		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);

@@ -42,7 +42,7 @@ namespace UnityEngine
 		internal static void Error(Exception e)
 		{
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			string line = "error: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
+			string line = "error: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace + Environment.StackTrace;
 			Errors.Add(line);
 			Print(line);
 		}
@@ -151,10 +151,10 @@ namespace UnityEngine
 			if (obj.destroyed) return;
 			if (obj is GameObject g)
 			{
-				bool live = g.activeInHierarchy;
-				foreach (GameObject n in Tree(g).Reverse().ToList())
+				List<GameObject> tree = Tree(g).ToList();
+				foreach (GameObject n in tree.Where(n => n.activeInHierarchy).ToList()) Sleep(n);
+				foreach (GameObject n in tree)
 				{
-					if (live && n.activeInHierarchy) Sleep(n);
 					foreach (Component c in n.components)
 					{
 						if (c is MonoBehaviour m && m.awoken) Call(m, "OnDestroy");
