@@ -104,6 +104,8 @@ namespace Player
 			CusorRotate cursor = Add<CusorRotate>("cursor");
 			Peg(cursor);
 
+			Screens.Add(() => "music " + (GameObject.FindGameObjectWithTag("bgmusic").GetComponent<AudioSource>().isPlaying ? "playing" : "off") +
+				"; light at " + GameObject.Find("light").transform.eulerAngles.z.ToString("F0") + " degrees, cursor at " + cursor.transform.eulerAngles.z.ToString("F0") + " degrees\n");
 			Button("play", null, home, "ClickEventByName", "play");
 			Button("setting", null, setting, "ClickSettingEvent");
 			SettingButtons(setting, tutorial);

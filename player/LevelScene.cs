@@ -187,7 +187,7 @@ namespace Player
 			level.giftbox.SetActive(false);
 			level.giftbox_image2 = Obj("giftbox_image2", level.menuStart.transform);
 			level.Owlgameobject = Panel("Owl");
-			level.Owlgameobject.AddComponent<Animator>().AddEvent("fly", 1, 0.8f, "AutoDisableTut");
+			level.Owlgameobject.GetComponent<Animator>().AddEvent("fly", 1, 0.8f, "AutoDisableTut");
 			level.Owlgameobject.AddComponent<ShowTutorial>();
 			for (int i = 0; i < level.listTutorial.Length; i++)
 			{
