@@ -335,6 +335,13 @@ namespace Player
 			List<string> goals = new List<string>();
 			for (int i = 0; i < 12; i++) if (level.allrequire[i]) goals.Add(GoalNames[i] + " " + Math.Max(0, level.totalrequireoption[i]));
 			sb.AppendLine("goals: " + (goals.Count > 0 ? string.Join(", ", goals) : "none"));
+			if (level.menuComplete.activeSelf)
+			{
+				AutoDisablemenu win = level.menuComplete.GetComponent<AutoDisablemenu>();
+				sb.AppendLine("stars shown: " + new[] { win.star1, win.star2, win.star3 }.Count(s => s.activeSelf));
+			}
+			if (level.menuFailed.activeSelf)
+				sb.AppendLine("goals done: " + string.Join(", ", level.requirestatus.Where(r => r.sprite != null).Select(r => r.sprite.name)));
 			if (grid.Grid == null) return sb.ToString();
 			GameObject[,] boxes = Field<GameObject[,]>(grid, "breakboxobject"), jelly = Field<GameObject[,]>(grid, "jellyobject"),
 				blocks = Field<GameObject[,]>(grid, "JewelBlockObject"), jewelBoxes = Field<GameObject[,]>(grid, "BoxJewelObject");
