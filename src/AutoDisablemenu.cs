@@ -36,22 +36,25 @@ public class AutoDisablemenu : MonoBehaviour {
 	/// </summary>
 	IEnumerator showstaranimate()
 	{
+		// LevelComplete has already moved LEVEL_SELECTED on (except at 100), so the band is that of
+		// the level just won.
+		int wonlevel = GridManager.LEVEL_SELECTED - 1;
 		if(LevelManager.totalstaroflevel == 1)
 		{
 			// Levels above 100 and star counts other than 1-3 match no branch and award no coins.
-			if(GridManager.LEVEL_SELECTED <= 20)
+			if(wonlevel <= 20)
 			{
 				bonusgoldtext.text = "+1";
 				bonusgold.SetActive(true);
 				gamemanager2.GetComponent<GameManager2>().Coin +=1;
 			}
-			else if(GridManager.LEVEL_SELECTED <= 70)
+			else if(wonlevel <= 70)
 			{
 				bonusgoldtext.text = "+1";
 				bonusgold.SetActive(true);
 				gamemanager2.GetComponent<GameManager2>().Coin +=1;
 			}
-			else if(GridManager.LEVEL_SELECTED <= 100)
+			else if(wonlevel <= 100)
 			{
 				bonusgoldtext.text = "+2";
 				bonusgold.SetActive(true);
@@ -66,19 +69,19 @@ public class AutoDisablemenu : MonoBehaviour {
 		}
 		else if(LevelManager.totalstaroflevel == 2)
 		{
-			if(GridManager.LEVEL_SELECTED <= 20)
+			if(wonlevel <= 20)
 			{
 				bonusgoldtext.text = "+2";
 				bonusgold.SetActive(true);
 				gamemanager2.GetComponent<GameManager2>().Coin +=2;
 			}
-			else if(GridManager.LEVEL_SELECTED <= 70)
+			else if(wonlevel <= 70)
 			{
 				bonusgoldtext.text = "+3";
 				bonusgold.SetActive(true);
 				gamemanager2.GetComponent<GameManager2>().Coin +=3;
 			}
-			else if(GridManager.LEVEL_SELECTED <= 100)
+			else if(wonlevel <= 100)
 			{
 				bonusgoldtext.text = "+5";
 				bonusgold.SetActive(true);
@@ -101,19 +104,19 @@ public class AutoDisablemenu : MonoBehaviour {
 		}
 		else if(LevelManager.totalstaroflevel == 3)
 		{
-			if(GridManager.LEVEL_SELECTED <= 20)
+			if(wonlevel <= 20)
 			{
 				bonusgoldtext.text = "+3";
 				bonusgold.SetActive(true);
 				gamemanager2.GetComponent<GameManager2>().Coin +=3;
 			}
-			else if(GridManager.LEVEL_SELECTED <= 70)
+			else if(wonlevel <= 70)
 			{
 				bonusgoldtext.text = "+5";
 				bonusgold.SetActive(true);
 				gamemanager2.GetComponent<GameManager2>().Coin +=5;
 			}
-			else if(GridManager.LEVEL_SELECTED <= 100)
+			else if(wonlevel <= 100)
 			{
 				bonusgoldtext.text = "+8";
 				bonusgold.SetActive(true);
