@@ -110,6 +110,12 @@ namespace Player
 			}
 			if (t == typeof(Sprite)) return new Sprite(name);
 			if (t == typeof(Transform) || t == typeof(RectTransform)) return Obj(name, parent).transform;
+			if (t == typeof(UnityEngine.UI.Button))
+			{
+				GameObject button = Obj(name, parent);
+				button.AddComponent<Image>();
+				return button.AddComponent(t);
+			}
 			if (typeof(Component).IsAssignableFrom(t) && t.Assembly == typeof(Engine).Assembly && !t.IsAbstract)
 				return Obj(name, parent).AddComponent(t);
 			return null;

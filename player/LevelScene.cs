@@ -90,7 +90,7 @@ namespace Player
 			return go;
 		}
 
-		static void MakePrefabs()
+		internal static void MakePrefabs()
 		{
 			Engine.MakingPrefabs = true;
 			try
@@ -156,9 +156,6 @@ namespace Player
 			// Managers first: the grid's Awake reads the level file into the LevelManager.
 			LevelManager level = Add<LevelManager>("LevelManager");
 			GameManager2 manager2 = Add<GameManager2>("GameManager2");
-			GameObject grid = Obj("Grid");
-			GridManager gridManager = grid.AddComponent<GridManager>();
-			PlayerInput input = grid.AddComponent<PlayerInput>();
 			GoogleMobileAdsDemoScript ads = Add<GoogleMobileAdsDemoScript>("GoogleMobileAds");
 			ads.levelmanagerGameObject = level.gameObject;
 
@@ -215,6 +212,30 @@ namespace Player
 			manager2.BoostSprite = Sprites("booster", 6);
 			Fill(manager2);
 
+			var (gridManager, input) = Content(level, manager2);
+
+			SettingMenu setting = Add<SettingMenu>("SettingMenu");
+			setting.settingobject = Obj("gear", setting.transform);
+			level.settinggameobject = setting.settingobject;
+			Fill(setting);
+			Tutorial tutorial = Add<Tutorial>("Tutorial");
+			tutorial.TutorialMenu = Panel("TutorialMenu");
+			for (int i = 1; i <= 3; i++) tutorial.listTutorial.Add(Panel("tutorial page " + i, tutorial.TutorialMenu.transform));
+			Fill(tutorial);
+			FlyToJewel fly = Add<FlyToJewel>("FlyToJewel");
+			fly.timefly = 1f;
+			fly.destination = new Vector3(0, 5, 0);
+
+			LevelButtons(level, manager2, input, ads, setting, tutorial);
+			Screens.Add(() => Board(gridManager, level));
+		}
+
+		/// <summary>The board: GridManager and PlayerInput on one object, wired to the level's manager and the prefabs.</summary>
+		internal static (GridManager, PlayerInput) Content(LevelManager level, GameManager2 manager2)
+		{
+			GameObject grid = Obj("Grid");
+			GridManager gridManager = grid.AddComponent<GridManager>();
+			PlayerInput input = grid.AddComponent<PlayerInput>();
 			gridManager.map = Obj("map").transform;
 			gridManager.levelmanagerobject = level.gameObject;
 			gridManager.bg = Obj("bg");
@@ -256,26 +277,12 @@ namespace Player
 			Fill(gridManager);
 
 			input.Tiles = 1 << TileLayer;
-			input.gamemanager2object = manager2.gameObject;
+			input.gamemanager2object = manager2?.gameObject;
 			input.particlebreak = ParticleFruit;
 			input.pinprefabs = Pin;
 			input.HammerAnimation = Obj("HammerAnimation", active: false);
 			Fill(input, false);
-
-			SettingMenu setting = Add<SettingMenu>("SettingMenu");
-			setting.settingobject = Obj("gear", setting.transform);
-			level.settinggameobject = setting.settingobject;
-			Fill(setting);
-			Tutorial tutorial = Add<Tutorial>("Tutorial");
-			tutorial.TutorialMenu = Panel("TutorialMenu");
-			for (int i = 1; i <= 3; i++) tutorial.listTutorial.Add(Panel("tutorial page " + i, tutorial.TutorialMenu.transform));
-			Fill(tutorial);
-			FlyToJewel fly = Add<FlyToJewel>("FlyToJewel");
-			fly.timefly = 1f;
-			fly.destination = new Vector3(0, 5, 0);
-
-			LevelButtons(level, manager2, input, ads, setting, tutorial);
-			Screens.Add(() => Board(gridManager, level));
+			return (gridManager, input);
 		}
 
 		static void LevelButtons(LevelManager level, GameManager2 manager2, PlayerInput input, GoogleMobileAdsDemoScript ads, SettingMenu setting, Tutorial tutorial)
@@ -325,23 +332,26 @@ namespace Player
 		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
 
 		/// <summary>The board, rows from the top; each cell: piece type and special, or what blocks it.</summary>
-		static string Board(GridManager grid, LevelManager level)
+		internal static string Board(GridManager grid, LevelManager level, bool goals = true)
 		{
 			StringBuilder sb = new StringBuilder();
-			sb.Append("level " + GridManager.LEVEL_SELECTED + ": score " + level.Score + " (stars at " + level.score1Star + "/" + level.score2Star + "/" + level.score3Star + ")");
-			if (level.limitmove) sb.Append(", moves " + level.MovesCountDown);
-			if (level.limittime) sb.Append(", time " + level.TimesCountDown);
-			sb.AppendLine();
-			List<string> goals = new List<string>();
-			for (int i = 0; i < 12; i++) if (level.allrequire[i]) goals.Add(GoalNames[i] + " " + Math.Max(0, level.totalrequireoption[i]));
-			sb.AppendLine("goals: " + (goals.Count > 0 ? string.Join(", ", goals) : "none"));
-			if (level.menuComplete.activeSelf)
+			if (goals)
 			{
-				AutoDisablemenu win = level.menuComplete.GetComponent<AutoDisablemenu>();
-				sb.AppendLine("stars shown: " + new[] { win.star1, win.star2, win.star3 }.Count(s => s.activeSelf));
+				sb.Append("level " + GridManager.LEVEL_SELECTED + ": score " + level.Score + " (stars at " + level.score1Star + "/" + level.score2Star + "/" + level.score3Star + ")");
+				if (level.limitmove) sb.Append(", moves " + level.MovesCountDown);
+				if (level.limittime) sb.Append(", time " + level.TimesCountDown);
+				sb.AppendLine();
+				List<string> names = new List<string>();
+				for (int i = 0; i < 12; i++) if (level.allrequire[i]) names.Add(GoalNames[i] + " " + Math.Max(0, level.totalrequireoption[i]));
+				sb.AppendLine("goals: " + (names.Count > 0 ? string.Join(", ", names) : "none"));
+				if (level.menuComplete.activeSelf)
+				{
+					AutoDisablemenu win = level.menuComplete.GetComponent<AutoDisablemenu>();
+					sb.AppendLine("stars shown: " + new[] { win.star1, win.star2, win.star3 }.Count(s => s.activeSelf));
+				}
+				if (level.menuFailed.activeSelf)
+					sb.AppendLine("goals done: " + string.Join(", ", level.requirestatus.Where(r => r.sprite != null).Select(r => r.sprite.name)));
 			}
-			if (level.menuFailed.activeSelf)
-				sb.AppendLine("goals done: " + string.Join(", ", level.requirestatus.Where(r => r.sprite != null).Select(r => r.sprite.name)));
 			if (grid.Grid == null) return sb.ToString();
 			GameObject[,] boxes = Field<GameObject[,]>(grid, "breakboxobject"), jelly = Field<GameObject[,]>(grid, "jellyobject"),
 				blocks = Field<GameObject[,]>(grid, "JewelBlockObject"), jewelBoxes = Field<GameObject[,]>(grid, "BoxJewelObject");

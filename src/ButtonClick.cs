@@ -106,7 +106,7 @@ public class ButtonClick : MonoBehaviour
         if (clickname == "nextlevel")
         {
             GameManager.startnextlevel = true;
-            menuSelect.SetActive(false);
+            menuNextLevel.SetActive(false);
         }
         if (clickname == "tryagain")
         {

@@ -421,7 +421,7 @@ public class GridManager : MonoBehaviour
 				}
 				SimplePool.Spawn(Score_Animation[9], new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
 				SimplePool.Spawn(particlefruit, new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
-				_levelmanager.Score += 100;
+				AddScore(100);
 				// The chosen piece is removed from the list so it is never picked twice. The loop
 				// stops when the moves or seconds run out, or when no plain piece is left.
 				allTilenomal.RemoveAt(randomtile);
@@ -451,7 +451,7 @@ public class GridManager : MonoBehaviour
 				}
 				SimplePool.Spawn(Score_Animation[9], new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
 				SimplePool.Spawn(particlefruit, new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
-				_levelmanager.Score += 100;
+				AddScore(100);
 				allTilenomal.RemoveAt(randomtile);
 				_levelmanager.TimesCountDown--;
 			}
@@ -500,6 +500,10 @@ public class GridManager : MonoBehaviour
 	{
 		_levelmanager = levelmanagerobject.GetComponent<LevelManager>();
 		_levelmanager._gridmanager = this;
+		if (_manager != null)
+		{
+			_GameManager = _manager.GetComponent<GameManager>();
+		}
 		TextAsset mydata = (TextAsset)Resources.Load("DataLevel/" + levelselect, typeof(TextAsset));
 		string[] filesplit = mydata.text.Split(';');
 		string[] gridsplit = filesplit[0].Split(',');
@@ -3275,7 +3279,7 @@ public class GridManager : MonoBehaviour
 				}
 				SimplePool.Spawn(fruitlight_animation, Grid[x, y].GO.transform.position, Quaternion.identity);
 				SimplePool.Despawn(Grid[x, y].GO);
-				_levelmanager.Score += addscore;
+				AddScore(addscore);
 				Grid[x, y] = new Tile();
 			}
 			else if (!BreakBoxIsHit[x, y] && breakboxobject[x, y] != null)
@@ -3287,6 +3291,19 @@ public class GridManager : MonoBehaviour
 			{
 				JewelBlockObject[x, y].GetComponent<JewelBlock>().Hit++;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Points go to the level's score and, where a GameManager is wired (the classic modes), to its
+	/// score too.
+	/// </summary>
+	private void AddScore(int points)
+	{
+		_levelmanager.Score += points;
+		if (_GameManager != null)
+		{
+			_GameManager.Score += points;
 		}
 	}
 
@@ -3363,7 +3380,7 @@ public class GridManager : MonoBehaviour
 			}
 			SimplePool.Spawn(fruitlight_animation, Grid[x, y].GO.transform.position, Quaternion.identity);
 			SimplePool.Despawn(Grid[x, y].GO);
-			_levelmanager.Score += addscore;
+			AddScore(addscore);
 			Grid[x, y] = new Tile();
 		}
 		else if (!BreakBoxIsHit[x, y] && breakboxobject[x, y] != null)
@@ -3425,7 +3442,7 @@ public class GridManager : MonoBehaviour
 		CheckBoxAroundTile(x, y);
 		SimplePool.Spawn(Score_Animation[scorebonus / 10 - 1], Grid[x, y].GO.transform.position, Quaternion.identity);
 		SimplePool.Spawn(particlefruit, Grid[x, y].GO.transform.position, Quaternion.identity);
-		_levelmanager.Score += addscore;
+		AddScore(addscore);
 		if (JewelBlockObject[x, y] != null)
 		{
 			JewelBlockObject[x, y].GetComponent<JewelBlock>().Hit++;

@@ -86,7 +86,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour m && !c.destroyed) m.Invoke(methodName, value);
+				if (c is MonoBehaviour m && !c.destroyed) Engine.Call(m, methodName, value);
 		}
 
 		public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name);
