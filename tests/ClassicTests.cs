@@ -65,6 +65,20 @@ namespace Tests
 			Assert.Equal(20, PlayerPrefs.GetInt("rank2"));
 		}
 
+		[Theory]
+		[InlineData(700, "1000,900,800,700,600,500,400,300,200,100")]
+		[InlineData(50, "1000,900,800,700,600,500,400,300,200,100")]
+		[InlineData(1001, "1001,1000,900,800,700,600,500,400,300,200")]
+		[InlineData(150, "1000,900,800,700,600,500,400,300,200,150")]
+		public void TheTopTenTakesANewScoreInItsPlaceOnceAndDropsTheLast(int score, string table)
+		{
+			Mode("free", saved: Enumerable.Range(0, 10).Select(i => "rank" + i + "=" + (1000 - 100 * i)).ToArray());
+			Play.Do("press pause", "press quit");
+			GameManager.Score_temp = score;
+			Play.Do("press yes_quit", "wait 0.1");
+			Assert.Equal(table, string.Join(",", Enumerable.Range(0, 10).Select(i => PlayerPrefs.GetInt("rank" + i))));
+		}
+
 		[Fact]
 		public void MarathonLevelIsClearedWithATimeBonusAndTheNextLevelFollows()
 		{

@@ -182,6 +182,42 @@ namespace Tests
 			Assert.False(GameManager.isadding);
 		}
 
+		[Theory]
+		[InlineData("V1", 70, 1)]
+		[InlineData("V3", 200, 3)]
+		[InlineData("V9", 600, 9)]
+		[InlineData("H1", 70, 1)]
+		[InlineData("H3", 200, 3)]
+		[InlineData("H9", 600, 9)]
+		[InlineData("B1", 70, 1)]
+		[InlineData("B3", 200, 3)]
+		[InlineData("B9", 600, 9)]
+		[InlineData("C1", 150, 1)]
+		[InlineData("C3", 430, 3)]
+		[InlineData("C9", 1300, 9)]
+		[InlineData("hammer1", 250, 1)]
+		[InlineData("hammer3", 700, 3)]
+		[InlineData("pin1", 700, 1)]
+		[InlineData("pin3", 2000, 3)]
+		public void EachItemCostsThePriceItShowsAndNotACoinLess(string id, int price, int count)
+		{
+			Ready(2);
+			GameManager2 shop = Play.Find<GameManager2>();
+			int Items() => shop.BoostHorizontal + shop.BoostVertical + shop.BoostBom + shop.BoostColor + shop.Pin + shop.Hammer;
+			shop.Coin = price - 1;
+			Play.Do("press shopitem", "press buy_" + id);
+			Assert.True(shop.ShopCoin.activeSelf && !shop.ConfirmBuyItem.activeSelf);
+			Play.Do("press closeshopcoin", "wait 0.5");
+			shop.Coin = price;
+			int items = Items();
+			Play.Do("press buy_" + id);
+			Assert.Equal(price.ToString(), shop.requireCoin.text);
+			Assert.Equal("x" + count, shop.totalitem_text.text);
+			Play.Do("press okconfirm");
+			Assert.Equal(0, shop.Coin);
+			Assert.Equal(items + count, Items());
+		}
+
 		[Fact]
 		public void TheClockTicksOnceASecondAndStopsForTheTutorialMenu()
 		{

@@ -24,6 +24,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheLevelFileSetsSizeStarsLimitsAndGoals()
+		{
+			Play.Level(9);
+			LevelManager m = Play.Manager;
+			Assert.Equal((8, 8), (Play.Grid.GridWidth, Play.Grid.GridHeight));
+			Assert.Equal((1500, 3000, 4500), (m.score1Star, m.score2Star, m.score3Star));
+			Assert.True(m.limitmove && m.limittime);
+			Assert.Equal((30, 150), (m.MovesCountDown, m.TimesCountDown));
+			Assert.Equal(new[] { 6, 7, 10 }, Enumerable.Range(0, 12).Where(i => m.allrequire[i]).ToArray());
+			Assert.Equal(new[] { 15, 15, 1 }, new[] { m.totalrequireoption[6], m.totalrequireoption[7], m.totalrequireoption[10] });
+			Assert.Equal(0, Play.Grid.MapLevel[3, 3]);
+			Assert.Equal(new[] { "Collect  15 fruits", "Collect  15 fruits", "Solve  1  puzzle" }, m.ShowRequireTxt.Select(t => t.text).ToArray());
+		}
+
+		[Fact]
 		public void ClosingTheStartGiftSkipsIt()
 		{
 			Play.Level(6);

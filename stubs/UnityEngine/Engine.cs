@@ -42,7 +42,7 @@ namespace UnityEngine
 		internal static void Error(Exception e)
 		{
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			string line = "error: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace + Environment.StackTrace;
+			string line = "error: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
 			Errors.Add(line);
 			Print(line);
 		}
