@@ -32,6 +32,34 @@ namespace Tests
 			Assert.All(Enumerable.Range(1, 5), x => Assert.InRange(Play.Grid.Grid[x, 1].TileType, 0, 5));
 		}
 
+		[Fact]
+		public void EachCascadeStepRaisesThePointsPerPiece()
+		{
+			Ready(Calm);
+			// The line of 0s falls away, and the 2s above drop beside a 2: a second line.
+			Play.Types(".......", ".......", ".......", ".......", "1322421", "3001243", ".43034.");
+			Play.Do("swap 3 0 3 1", "wait 3");
+			Assert.True(Play.Manager.Score >= 3 * 10 + 3 * 20, "score " + Play.Manager.Score);
+		}
+
+		[Fact]
+		public void PiecesFallStraightDownThroughGapsAndDiagonallyPastBricks()
+		{
+			// Level 2: bricks on the top corners, so columns 0 and 6 refill only from the side.
+			Ready(Calm);
+			Play.Types(".21212.", "0434343", "0212121", "1034343", "1212121", "3434343", ".43434.");
+			Play.Do("swap 0 3 1 3", "wait 2");
+			Assert.All(Enumerable.Range(1, 5), y => Assert.InRange(Play.Grid.Grid[0, y].TileType, 0, 5));
+			// Level 5: a gap in row 4 that pieces fall through.
+			Play.Level(5);
+			Play.Do("press startplay", "wait 1.5");
+			Assert.Equal(3, Play.Grid.MapLevel[3, 4]);
+			Play.Types("12121212", "34343434", "12121212", "34343434", "12010212", "34303434", "12121212", "34343434");
+			Play.Do("swap 3 3 3 2", "wait 2");
+			Assert.All(new[] { 0, 2, 3 }, y => Assert.InRange(Play.Grid.Grid[3, y].TileType, 0, 5));
+			Assert.True(Play.Grid.Grid[3, 4].TileType < 0);
+		}
+
 		[Theory]
 		[InlineData("1230121", "3001043", GridManager.Special.Horizontal, GridManager.Special.Vertical)]
 		[InlineData("1230121", "3001003", GridManager.Special.Color, GridManager.Special.Color)]

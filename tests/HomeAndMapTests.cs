@@ -82,6 +82,9 @@ namespace Tests
 			Assert.Equal(Mathf.Clamp(level3.y, CameraMovement.minY, CameraMovement.maxY), camera.y, 3);
 			Assert.True(GameObject.Find("Level (3)").GetComponent<CircleCollider2D>().enabled);
 			Assert.False(GameObject.Find("Level (4)").GetComponent<CircleCollider2D>().enabled);
+			Vector3[] flying = new[] { "bee", "butterfly", "cloud", "bird" }.Select(n => GameObject.Find(n).transform.position).ToArray();
+			Play.Do("wait 1");
+			Assert.All(new[] { "bee", "butterfly", "cloud", "bird" }.Select((n, i) => (n, i)), f => Assert.NotEqual(flying[f.i], GameObject.Find(f.n).transform.position));
 		}
 
 		[Fact]
