@@ -12,9 +12,7 @@ namespace Player
 
 		static void Bones()
 		{
-			GameObject cam = Obj("Main Camera", position: new Vector3(0, 0, -10));
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>().orthographicSize = 10;
+			MainCamera().orthographicSize = 10;
 			Add<HelloDragonBones>("HelloDragonBones").dragonBoneData = new UnityDragonBonesData();
 			Add<performanceTest.PerformanceTest>("PerformanceTest").dragonBoneData = new UnityDragonBonesData();
 			// The bullet is sent off once its Awake has found its armature, as the samples' own caller does.

@@ -19,13 +19,6 @@ namespace Player
 			Scene("loading", () => Add<Loading>("Loading"));
 		}
 
-		static Camera MainCamera()
-		{
-			GameObject cam = Obj("Main Camera", position: new Vector3(0, 0, -10));
-			cam.tag = "MainCamera";
-			return cam.AddComponent<Camera>();
-		}
-
 		// The three background tunes, one playing at a time.
 		static void Music(ButtonClick buttons)
 		{

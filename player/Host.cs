@@ -44,6 +44,14 @@ namespace Player
 			return go;
 		}
 
+		/// <summary>The scene's camera, tagged MainCamera.</summary>
+		public static Camera MainCamera()
+		{
+			GameObject cam = Obj("Main Camera", position: new Vector3(0, 0, -10));
+			cam.tag = "MainCamera";
+			return cam.AddComponent<Camera>();
+		}
+
 		public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component => Obj(name, parent, active).AddComponent<T>();
 
 		/// <summary>A menu or panel: starts inactive; its Animator's "state" = 1 hides it through AutoHide.</summary>

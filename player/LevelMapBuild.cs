@@ -31,13 +31,6 @@ namespace Player
 			return n;
 		}
 
-		static Camera MainCamera()
-		{
-			GameObject cam = Obj("Main Camera", position: new Vector3(0, 0, -10));
-			cam.tag = "MainCamera";
-			return cam.AddComponent<Camera>();
-		}
-
 		static bool Exists<T>() where T : Component => Engine.Roots().Any(g => g.GetComponentInChildren<T>() != null);
 
 		// The loading leaf: its "close" clip ends by calling StartLoadScene.
