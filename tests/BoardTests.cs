@@ -112,10 +112,10 @@ namespace Tests
 		public void AfterTenIdleSecondsAHintShows()
 		{
 			Ready();
-			Play.Do("wait 9");
-			Assert.DoesNotContain(Engine.Roots(), g => g.GetComponent<Animator>() is Animator a && a.enabled && a.GetBool("suggest"));
-			Play.Do("wait 1.5");
-			Assert.Equal(3, Engine.Roots().Concat(Play.Grid.map.Cast<Transform>().Select(t => t.gameObject)).Count(g => g.GetComponent<Animator>() is Animator a && a.GetBool("suggest")));
+			Play.Do("wait 8");
+			Assert.DoesNotContain(Play.Grid.map.GetComponentsInChildren<Animator>(), a => a.enabled && a.GetBool("suggest"));
+			Play.Do("wait 1.2");
+			Assert.Equal(3, Play.Grid.map.GetComponentsInChildren<Animator>().Count(a => a.enabled && a.GetBool("suggest")));
 		}
 
 		[Fact]

@@ -159,11 +159,9 @@ namespace UnityEngine
 			Engine.Step(c);
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.Where(c => c.routine == routine).ToArray()) Engine.Stop(c); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) Engine.Stop(c); }
-		public void Invoke(string methodName, float time) => Engine.After(time, gameObject, () => Invoke(methodName, null));
 		public static void print(object message) => Debug.Log(message);
 
 		// Calls a message by name, public or private; an IEnumerator result runs as a coroutine.
@@ -176,7 +174,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -186,9 +184,7 @@ namespace UnityEngine
 
 		public Transform parent { get => parentT; set => SetParent(value); }
 		public Transform root => parentT == null ? this : parentT.root;
-		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -198,7 +194,6 @@ namespace UnityEngine
 			p?.children.Add(this);
 			if (worldPositionStays) { position = pos; rotation = rot; }
 		}
-		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 
 		public Vector3 position
 		{
@@ -214,8 +209,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => parentT == null ? localScale : Scale(parentT.lossyScale, localScale);
 		static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
 		public void Rotate(Vector3 e) => Rotate(e.x, e.y, e.z);
@@ -232,6 +225,5 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		public Vector2 sizeDelta;
 	}
 }

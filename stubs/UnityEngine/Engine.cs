@@ -205,7 +205,6 @@ namespace UnityEngine
 			c.transform.localPosition = g.transform.localPosition;
 			c.transform.localRotation = g.transform.localRotation;
 			c.transform.localScale = g.transform.localScale;
-			((RectTransform)c.transform).sizeDelta = ((RectTransform)g.transform).sizeDelta;
 			if (parent != null) c.transform.SetParent(parent, false);
 			foreach (Component comp in g.components)
 			{

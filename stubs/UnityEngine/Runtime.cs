@@ -23,20 +23,16 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float deltaTime => Engine.FrameTime * timeScale;
 		public static float smoothDeltaTime => deltaTime;
-		public static float time => (float)Engine.time;
 		public static float realtimeSinceStartup => (float)Engine.unscaledTime;
-		public static int frameCount => (int)Engine.frameCount;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Print("log: " + message);
-		public static void LogError(object message) => Engine.Print("log error: " + message);
-		public static void LogWarning(object message) => Engine.Print("log warning: " + message);
 	}
 
 	public enum KeyCode { None, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 	public struct Touch
 	{
 		public int fingerId;
@@ -67,7 +63,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
 		public static bool GetMouseButton(int button) => button == 0 && held;
-		public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 		public static int touchCount => touches.Count > 0 ? touches.Count : held || wasHeld ? 1 : 0;
 		public static Touch GetTouch(int index)
@@ -81,14 +76,12 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1080, height = 1920;
-		public static bool fullScreen;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 		public float aspect => (float)Screen.width / Screen.height;
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -121,7 +114,7 @@ namespace UnityEngine
 	}
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		public override Bounds bounds
 		{
 			get
@@ -171,7 +164,6 @@ namespace UnityEngine
 		Dictionary<string, int> values = new Dictionary<string, int>();
 		public List<(string parameter, int value, float delay, string method)> clipEvents = new List<(string, int, float, string)>();
 		public string state = "";
-		public float speed = 1f;
 
 		public void AddEvent(string parameter, int value, float delay, string method) => clipEvents.Add((parameter, value, delay, method));
 		internal override void Cloned() { values = new Dictionary<string, int>(values); clipEvents = clipEvents.ToList(); }
@@ -196,26 +188,20 @@ namespace UnityEngine
 		public bool GetBool(string name) => values.TryGetValue(name, out int v) && v != 0;
 		public void SetInteger(string name, int value) => Set(name, value);
 		public int GetInteger(string name) => values.TryGetValue(name, out int v) ? v : 0;
-		public void SetTrigger(string name) => Set(name, GetInteger(name) + 1);
 		public void Play(string stateName) => state = stateName;
 		public void Play(string stateName, int layer) => state = stateName;
 		public void Play(string stateName, int layer, float normalizedTime) => state = stateName;
 	}
 
-	public class AudioClip : Object { public float length = 1f; }
-
 	/// <summary>Playing lasts the clip's length (default one second) unless it loops.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float length = 1f;
-		public bool loop, playOnAwake, mute;
-		public float volume = 1f;
+		public bool loop, playOnAwake;
 		double until = -1;
 		public int plays;
-		public void Play() { plays++; until = loop ? double.MaxValue : Engine.unscaledTime + (clip != null ? clip.length : length); }
+		public void Play() { plays++; until = loop ? double.MaxValue : Engine.unscaledTime + length; }
 		public void Stop() => until = -1;
-		public void PlayOneShot(AudioClip c) { plays++; }
 		public bool isPlaying => Engine.unscaledTime < until;
 		internal override void EngineEnable() { if (playOnAwake) Play(); }
 		internal override void EngineDisable() => Stop();
@@ -251,7 +237,6 @@ namespace UnityEngine
 		public Color startColor = Color.white, endColor = Color.white;
 		public float time = 1f;
 	}
-	public class LineRenderer : Renderer { }
 
 	public class Texture2D : Object
 	{
@@ -309,7 +294,6 @@ namespace UnityEngine
 		{
 			if (file != null) File.WriteAllLines(file, Values.Select(p => p.Key + "=" + p.Value));
 		}
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	/// <summary>Reads Resources/&lt;path&gt;.txt or .xml beside the game's assembly.</summary>
@@ -327,8 +311,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -367,7 +351,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public class AsyncOperation { public bool isDone = true; public float progress = 1f; }
+	public class AsyncOperation { }
 	public static class SceneManager
 	{
 		public static void LoadScene(int index) => Engine.RequestLoad(index);

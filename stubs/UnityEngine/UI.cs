@@ -21,7 +21,6 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public float fillAmount = 1f;
 	}
 	public class Button : Behaviour
 	{
