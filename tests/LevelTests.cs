@@ -19,6 +19,7 @@ namespace Tests
 			Assert.False(Play.Grid.CheckNoMoveMatched());
 			Play.Do("press giftbox", "wait 2");
 			Assert.Equal(0, Specials());
+			Assert.True(Play.Printed("com.velretro.comfo.Vistati.newInter()"));
 			Play.Do("press startplay", "wait 2");
 			Assert.InRange(Specials(), 1, 2);
 		}

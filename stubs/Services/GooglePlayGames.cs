@@ -24,7 +24,12 @@ namespace GooglePlayGames
 	{
 		public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
 		public static void InitializeInstance(PlayGamesClientConfiguration config) => Instance = new PlayGamesPlatform();
-		public static PlayGamesPlatform Activate() { Social.Active = Instance; return Instance; }
+		public static PlayGamesPlatform Activate()
+		{
+			Engine.Print("sign-in: platform activated");
+			Social.Active = Instance;
+			return Instance;
+		}
 
 		public ILocalUser localUser => this;
 		public bool authenticated => false;
