@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !Dead(o);
-		public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
+		public override bool Equals(object o) => o is Object u ? ReferenceEquals(this, u) : o == null && destroyed;
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name;
 
