@@ -151,9 +151,7 @@ namespace Player
 			MainCamera();
 			GameObject leaf = LoadingLeaf();
 			Add<Canvas>("maincanvas");
-			SoundManager sounds = Sounds();
-
-			// Managers first: the grid's Awake reads the level file into the LevelManager.
+			Sounds();
 			LevelManager level = Add<LevelManager>("LevelManager");
 			GameManager2 manager2 = Add<GameManager2>("GameManager2");
 			GoogleMobileAdsDemoScript ads = Add<GoogleMobileAdsDemoScript>("GoogleMobileAds");
