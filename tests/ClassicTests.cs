@@ -33,6 +33,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APaidRemoveAdsPurchaseHidesTheButtonForGood()
+		{
+			Play.Start("classic");
+			UnityEngine.Purchasing.UnityPurchasing.NextPurchasePaid = true;
+			Assert.DoesNotContain("noads", Play.Do("press noads").Split('\n').Last(l => l.StartsWith("buttons")));
+			Assert.Equal(1, PlayerPrefs.GetInt("removeads"));
+			Assert.DoesNotContain("noads", Play.Restart("classic").Split('\n').Last(l => l.StartsWith("buttons")));
+		}
+
+		[Fact]
 		public void EscapeOnHomeAsksForARatingThenQuits()
 		{
 			Play.Start("classic");

@@ -167,6 +167,18 @@ namespace Tests
 			Assert.True(Play.Printed("com.velretro.comfo.Vistati.newShowAd(checknet)"));
 		}
 
+		[Theory]
+		[InlineData("100", 100)]
+		[InlineData("5000", 5000)]
+		public void APaidCoinPackAddsItsCoins(string pack, int coins)
+		{
+			Play.Start();
+			Play.Do("press play", "wait 1", "press shopcoin");
+			UnityEngine.Purchasing.UnityPurchasing.NextPurchasePaid = true;
+			Assert.Contains("coins: " + coins, Play.Do("press buy" + pack));
+			Assert.Contains("coins: " + coins, Play.Do("press buy" + pack));
+		}
+
 		[Fact]
 		public void StringsLoadTheDefaultFile()
 		{
