@@ -120,23 +120,24 @@ namespace UnityEngine
 			if (b is MonoBehaviour m) { if (m.awoken) Call(m, "OnDisable"); }
 			else b.EngineDisable();
 		}
+		// OnDisable and the end of its coroutines: for a component whose object stops being active.
+		static void Sleep(Component c)
+		{
+			if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.enabled) Disable(m); }
+			else if (!(c is Behaviour b) || b.enabled) c.EngineDisable();
+		}
 		static void Sleep(GameObject g)
 		{
-			foreach (Component c in g.components.ToArray())
-			{
-				if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.enabled) Disable(m); }
-				else if (!(c is Behaviour b) || b.enabled) c.EngineDisable();
-			}
+			foreach (Component c in g.components.ToArray()) Sleep(c);
 		}
 
 		internal static void ActiveChanged(GameObject g, bool nowActive)
 		{
 			if (Building || g.prefab) return;
 			foreach (GameObject n in ActiveTree(g).ToList())
-				foreach (Component c in n.components.ToArray())
-					if (nowActive) { if (n.activeInHierarchy) Wake(c); }
-					else if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.enabled) Disable(m); }
-					else if (!(c is Behaviour b) || b.enabled) c.EngineDisable();
+				if (!nowActive) Sleep(n);
+				else if (n.activeInHierarchy)
+					foreach (Component c in n.components.ToArray()) Wake(c);
 		}
 
 		internal static void Destroy(Object obj, float t)
@@ -167,11 +168,7 @@ namespace UnityEngine
 			}
 			else if (obj is Component c && !(c is Transform))
 			{
-				if (c.gameObject.activeInHierarchy)
-				{
-					if (c is MonoBehaviour m) { m.StopAllCoroutines(); if (m.enabled) Disable(m); }
-					else c.EngineDisable();
-				}
+				if (c.gameObject.activeInHierarchy) Sleep(c);
 				if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
 				c.destroyed = true;
 				c.gameObject.components.Remove(c);
