@@ -189,9 +189,7 @@ namespace UnityEngine
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
 			root.transform.position = position ?? src.transform.position;
 			root.transform.rotation = rotation ?? src.transform.rotation;
-			if (!Building && root.activeInHierarchy)
-				foreach (GameObject n in ActiveTree(root).ToList())
-					foreach (Component c in n.components.ToArray()) Wake(c);
+			if (root.activeInHierarchy) ActiveChanged(root, true);
 			return (Object)map[original];
 		}
 
