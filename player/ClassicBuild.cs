@@ -25,6 +25,7 @@ namespace Player
 			foreach (string bg in new[] { "bg1", "bg2", "bg3" })
 				typeof(ButtonClick).GetField(bg).SetValue(buttons, Add<AudioSource>(bg));
 			buttons.bg1.length = buttons.bg2.length = buttons.bg3.length = 90f;
+			Screens.Add(() => "music " + (new[] { buttons.bg1, buttons.bg2, buttons.bg3 }.Any(a => a.isPlaying) ? "playing" : "off") + "\n");
 		}
 
 		static void Home()
@@ -103,6 +104,7 @@ namespace Player
 			Fill(ads);
 			manager.adMobObject = ads.gameObject;
 			Fill(manager);
+			if (marathon) Screens.Add(() => "warning sound " + (manager.waringsound.isPlaying ? "playing" : "off") + "\n");
 
 			Button("pause", null, buttons, "ClickString", "pause");
 			foreach (string e in new[] { "closepause", "restart", "quit", "home" }) Button(e, buttons.menuPause, buttons, "ClickString", e);

@@ -172,8 +172,6 @@ namespace Player
 			buttons.MenuRate = Panel("MenuRate");
 			buttons.MenuRate2 = Panel("MenuRate2");
 			Fill(buttons);
-			StorePurchaser store = Add<StorePurchaser>("StorePurchaser");
-			store.manager2Gameobject = manager2.gameObject;
 			Sounds();
 
 			BeeFlying bee = Add<BeeFlying>("bee");
@@ -194,11 +192,19 @@ namespace Player
 			Button("closerate", buttons.MenuRate, buttons, "ButtonClickEvent", "closerate");
 			Button("closerate2", buttons.MenuRate2, buttons, "ButtonClickEvent", "closerate2");
 			Button("shopcoin", null, manager2, "ButtonClickEvent", "shopcoin");
+			CoinShop(manager2);
+			Screens.Add(MapScreen);
+		}
+
+		// The coin shop of the map and of a level: the store wired to the scene's GameManager2, its video and its packs.
+		static void CoinShop(GameManager2 manager2)
+		{
+			StorePurchaser store = Add<StorePurchaser>("StorePurchaser");
+			store.manager2Gameobject = manager2.gameObject;
 			Button("closeshopcoin", manager2.ShopCoin, manager2, "ButtonClickEvent", "closeshopcoin");
 			Button("video", manager2.ShopCoin, store, "BuyCoin", 20);
 			foreach (string id in new[] { "100", "250", "400", "1000", "2000", "5000" })
 				Button("buy" + id, manager2.ShopCoin, store, "BuyProductID", "iap_" + id + "coin");
-			Screens.Add(MapScreen);
 		}
 
 		static Vector3 Marker(int n) => new Vector3(2.2f * (float)Math.Sin(n * 0.9), -5f + 1.3f * (n - 1), 0);

@@ -272,6 +272,7 @@ namespace Player
 			gridManager.NoMatchedText = Obj("NoMatchedText", active: false);
 			gridManager.NoMatchedText.AddComponent<Animator>().AddEvent(null, 0, 1f, "disableanimation");
 			gridManager.NoMatchedText.AddComponent<AutoDisable>();
+			Panels.Add(("NoMatchedText", gridManager.NoMatchedText));
 			Fill(gridManager);
 
 			input.Tiles = 1 << TileLayer;
@@ -312,7 +313,7 @@ namespace Player
 			Button("closeshopitem", manager2.ShopItem, manager2, "ButtonClickEvent", "closeshopitem");
 			Button("okconfirm", manager2.ConfirmBuyItem, manager2, "ButtonClickEvent", "okconfirm");
 			Button("closeconfirm", manager2.ConfirmBuyItem, manager2, "ButtonClickEvent", "closeconfirm");
-			Button("closeshopcoin", manager2.ShopCoin, manager2, "ButtonClickEvent", "closeshopcoin");
+			CoinShop(manager2);
 			Button("opengift", manager2.giftboxclick, manager2, "ClickGiftBox");
 			Button("claim", manager2.ItemGift, manager2, "ClaimGiftBox").When = () => manager2.ItemGift.GetComponent<RewardAnimate>().ClaimButton.activeSelf;
 			Button("setting", null, setting, "ClickSettingEvent");
@@ -380,6 +381,10 @@ namespace Player
 			sb.Append("   ");
 			for (int x = 0; x < grid.GridWidth; x++) sb.Append(x.ToString().PadRight(4));
 			sb.AppendLine();
+			// The pieces PlayerInput.ShowSuggest marks with the animator bool "suggest".
+			var hint = Enumerable.Range(0, grid.GridWidth).SelectMany(x => Enumerable.Range(0, grid.GridHeight).Select(y => (x, y)))
+				.Where(c => grid.Grid[c.x, c.y]?.GO != null && grid.Grid[c.x, c.y].GO.GetComponent<Animator>()?.GetBool("suggest") == true);
+			if (hint.Any()) sb.AppendLine("hint: " + string.Join(", ", hint.Select(c => c.x + " " + c.y)));
 			return sb.ToString();
 		}
 	}

@@ -839,8 +839,8 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores stars and unlocks, then moves LEVEL_SELECTED on to the next level. The "replay"
-    /// button depends on this and steps it back when the complete menu is shown.
+    /// Stores stars and unlocks, then moves LEVEL_SELECTED on to the next level (up to 100). The
+    /// "replay" button steps it back to the level won when the complete menu is shown.
     /// </summary>
     public void LevelComplete()
     {
@@ -1277,9 +1277,9 @@ public class LevelManager : MonoBehaviour
             if(eventname=="replay") //replay level
         {
             maincanvas.GetComponent<Canvas>().sortingOrder = 99;
-            // LevelComplete has already advanced LEVEL_SELECTED, so replaying from the win menu
-            // steps it back by one.
-            if (menuComplete.activeSelf==true)
+            // LevelComplete has advanced LEVEL_SELECTED unless the level won was 100, so replaying
+            // from the win menu steps it back to the level shown as played.
+            if (menuComplete.activeSelf==true && currentleveltxt.text != "LEVEL " + GridManager.LEVEL_SELECTED)
             {
                 GridManager.LEVEL_SELECTED--;
             }

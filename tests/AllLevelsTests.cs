@@ -19,6 +19,9 @@ namespace Tests
 				Assert.False(Play.Grid.CheckCreateMatched(), "level " + n + " starts with a match");
 				Assert.False(Play.Grid.CheckNoMoveMatched(), "level " + n + " starts with no move");
 				Assert.True(Play.Manager.limitmove || Play.Manager.limittime);
+				// A cherry is collected on row 0 only: every column of a cherry level must reach it.
+				if (Play.Manager.allrequire[9])
+					for (int x = 0; x < Play.Grid.GridWidth; x++) Assert.True(Play.Grid.MapLevel[x, 0] == 1 || Play.Grid.MapLevel[x, 0] > 3, "level " + n + " column " + x);
 			}
 		}
 
@@ -59,6 +62,7 @@ namespace Tests
 			Assert.False(PlayerPrefs.HasKey("activelevel101"));
 			Assert.False(MapManager.unlocknewlevel);
 			Assert.Equal(2, PlayerPrefs.GetInt("totalstar100"));
+			Assert.Contains("currentleveltxt=LEVEL 100", Play.Do("press replay", "wait 1.5"));
 		}
 	}
 }

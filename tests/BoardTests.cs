@@ -112,10 +112,8 @@ namespace Tests
 		public void AfterTenIdleSecondsAHintShows()
 		{
 			Ready();
-			Play.Do("wait 8");
-			Assert.DoesNotContain(Play.Grid.map.GetComponentsInChildren<Animator>(), a => a.enabled && a.GetBool("suggest"));
-			Play.Do("wait 1.2");
-			Assert.Equal(3, Play.Grid.map.GetComponentsInChildren<Animator>().Count(a => a.enabled && a.GetBool("suggest")));
+			Assert.DoesNotContain("hint:", Play.Do("wait 8"));
+			Assert.Contains("hint: 0 5, 1 5, 2 4", Play.Do("wait 1.2"));
 		}
 
 		[Fact]
@@ -128,8 +126,7 @@ namespace Tests
 			while (Enumerable.Range(1, 5).All(x => Play.Grid.Grid[x, 6].TileType >= 0)) Play.Do("wait 0.01");
 			while (Play.Grid.movingTiles == 0 || Enumerable.Range(1, 5).Any(x => Play.Grid.Grid[x, 6].TileType < 0)) Play.Do("wait 0.01");
 			Play.Types(noMove);
-			Play.Do("wait 0.5");
-			Assert.True(Play.Grid.NoMatchedText.activeSelf);
+			Assert.Matches("panels: .*NoMatchedText", Play.Do("wait 0.5"));
 			Play.Do("wait 1.5");
 			Assert.False(Play.Grid.CheckNoMoveMatched());
 			Assert.False(Play.Grid.CheckCreateMatched());

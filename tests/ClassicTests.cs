@@ -26,7 +26,9 @@ namespace Tests
 			Assert.Contains("rank_score0=900; rank_score1=500", screen);
 			Assert.Contains("rankmarathon", Play.Do("press tabmarathon"));
 			Assert.Contains("rank_score_marathon0=1,200", Player.Host.Show());
-			Play.Do("press ok_rank", "press music", "press sound", "press noads");
+			Assert.Contains("music playing", screen);
+			Assert.Contains("music off", Play.Do("press ok_rank", "press music"));
+			Play.Do("press sound", "press noads");
 			Assert.True(Play.Printed("store: purchase com.puzzle.iap.remove_ads unpaid"));
 			Assert.Contains("noads", Player.Host.Show());
 			Assert.Contains("panels: off_music, off_sound", Play.Restart("classic"));
@@ -118,8 +120,7 @@ namespace Tests
 			GameManager manager = Mode("marathon", saved: "rankm0=5");
 			Play.Do(Play.Move(), "wait 2");
 			int score = manager.Score;
-			Play.Do("wait 55");
-			Assert.True(manager.waringsound.plays > 0);
+			Assert.Contains("warning sound playing", Play.Do("wait 55"));
 			Play.Do("wait 5");
 			Assert.True(manager.MenuGameOver.activeSelf);
 			Assert.Equal(score.ToString(), manager.gameoverscore_text.text);

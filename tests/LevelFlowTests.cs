@@ -168,6 +168,8 @@ namespace Tests
 			GameManager2 shop = Play.Find<GameManager2>();
 			Play.Do("press shopitem", "press buy_V1");
 			Assert.True(shop.ShopCoin.activeSelf);
+			Assert.Contains("coins: 20", Play.Do("press video", "press buy100"));
+			Assert.True(Play.Printed("store: purchase iap_100coin unpaid"));
 			Play.Do("press closeshopcoin", "wait 0.5");
 			shop.Coin = 100;
 			Play.Do("press buy_V1");
