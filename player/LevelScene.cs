@@ -382,9 +382,9 @@ namespace Player
 			for (int x = 0; x < grid.GridWidth; x++) sb.Append(x.ToString().PadRight(4));
 			sb.AppendLine();
 			// The pieces PlayerInput.ShowSuggest marks with the animator bool "suggest".
-			var hint = Enumerable.Range(0, grid.GridWidth).SelectMany(x => Enumerable.Range(0, grid.GridHeight).Select(y => (x, y)))
-				.Where(c => grid.Grid[c.x, c.y]?.GO != null && grid.Grid[c.x, c.y].GO.GetComponent<Animator>()?.GetBool("suggest") == true);
-			if (hint.Any()) sb.AppendLine("hint: " + string.Join(", ", hint.Select(c => c.x + " " + c.y)));
+			string hint = string.Join(", ", Enumerable.Range(0, grid.GridWidth).SelectMany(x => Enumerable.Range(0, grid.GridHeight).Select(y => (x, y)))
+				.Where(c => grid.Grid[c.x, c.y]?.GO != null && grid.Grid[c.x, c.y].GO.GetComponent<Animator>()?.GetBool("suggest") == true).Select(c => c.x + " " + c.y));
+			if (hint != "") sb.AppendLine("hint: " + hint);
 			return sb.ToString();
 		}
 	}
