@@ -31,8 +31,6 @@ namespace Player
 			return n;
 		}
 
-		static bool Exists<T>() where T : Component => Engine.Roots().Any(g => g.GetComponentInChildren<T>() != null);
-
 		// The loading leaf: its "close" clip ends by calling StartLoadScene.
 		static GameObject LoadingLeaf()
 		{
@@ -54,16 +52,13 @@ namespace Player
 				music.AddComponent<AudioSource>().loop = true;
 				music.AddComponent<DontDestroyGameobject>();
 			}
-			if (!Exists<PreloadPrefabs>())
-			{
-				PreloadPrefabs pre = Add<PreloadPrefabs>("PreloadPrefabs");
-				pre.scoreparticle = ScoreAnimation;
-				pre.effect = Effects.Take(3).ToArray();
-				pre.fruitParticle = FruitBreak;
-				pre.flashtrail = Flash;
-				pre.particlefruit = ParticleFruit;
-				pre.lightprefab = FruitLight;
-			}
+			PreloadPrefabs pre = Add<PreloadPrefabs>("PreloadPrefabs");
+			pre.scoreparticle = ScoreAnimation;
+			pre.effect = Effects.Take(3).ToArray();
+			pre.fruitParticle = FruitBreak;
+			pre.flashtrail = Flash;
+			pre.particlefruit = ParticleFruit;
+			pre.lightprefab = FruitLight;
 			Add<getdatagame>("getdatagame");
 			GooglePlayGameService service = Add<GooglePlayGameService>("GooglePlayGameService");
 			JsonParse json = Add<JsonParse>("JsonParse");

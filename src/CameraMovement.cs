@@ -28,6 +28,7 @@ public class CameraMovement : MonoBehaviour {
     bool moved;
     public Transform allcloud;
     bool moving = false;
+    Coroutine inertia;
     void Awake () {
         // Largest zoom-out scales inversely with aspect; at aspect 0.5 this gives 7.2, and the
         // start size is then 6.45.
@@ -77,6 +78,11 @@ public class CameraMovement : MonoBehaviour {
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
                 {
                     moved = false;
+                    // A new touch stops the glide of the last drag.
+                    if (inertia != null)
+                    {
+                        StopCoroutine(inertia);
+                    }
                 }
                 if (Input.GetTouch(0).phase == TouchPhase.Moved)
                 {
@@ -104,7 +110,7 @@ public class CameraMovement : MonoBehaviour {
                     // drift the camera.
                     if (moved)
                     {
-                        StartCoroutine(Inertia(lastdeltaspeed, 30));
+                        inertia = StartCoroutine(Inertia(lastdeltaspeed, 30));
                         
                     }
                     

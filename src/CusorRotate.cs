@@ -46,9 +46,9 @@ public class CusorRotate : MonoBehaviour {
         while (rotating)
         {
             this.transform.Rotate(0, 0, -5);
-            // Stops when near 0 degrees or when StopThreatRotate is set, and snaps the rotation
-            // exactly to zero.
-            if (Mathf.Abs(this.transform.eulerAngles.z) < 2 || StopThreatRotate)
+            // Stops when near 0 degrees or just past it (wrapped to just under 360), or when
+            // StopThreatRotate is set, and snaps the rotation exactly to zero.
+            if (Mathf.Abs(this.transform.eulerAngles.z) < 2 || this.transform.eulerAngles.z > 180 || StopThreatRotate)
             {
                 this.transform.rotation = Quaternion.Euler(0, 0, 0);
                 rotating = false;

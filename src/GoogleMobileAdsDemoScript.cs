@@ -162,8 +162,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         }
     }
     /// <summary>
-    /// Sets the ad-ready flags every frame while the device is online; they are not cleared here
-    /// when it goes offline.
+    /// Sets the ad-ready flags every frame while the device is online; when it goes offline the
+    /// video flag is cleared, so "watch" shows the no-connection menu.
     /// </summary>
     public void Update()
     {
@@ -172,6 +172,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             Requested_RewardVideo = true;
             FullBannerLoaded = true;
             Requested_Interstitial = true;
+        }
+        else
+        {
+            Requested_RewardVideo = false;
         }
     }
     // Returns an ad request.

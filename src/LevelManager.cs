@@ -114,6 +114,7 @@ public class LevelManager : MonoBehaviour
     bool ishowmenureward = false;
 
     public bool StopTimeCountDown;
+    Coroutine countdown;
 
     public bool bonusTime, bonusMoves;
 
@@ -908,13 +909,13 @@ public class LevelManager : MonoBehaviour
 
 				}
 		}
-        // Unlocks and level advance stop at level 100. The star count for the level just played is
-        // saved either way.
+        // Unlocks and level advance stop at level 100. The best star count for the level just
+        // played is kept either way.
         if (GridManager.LEVEL_SELECTED < 100)
         {       
 			PlayerPrefs.SetInt("activelevel"+(GridManager.LEVEL_SELECTED+1),1);
         }
-        PlayerPrefs.SetInt("totalstar" + GridManager.LEVEL_SELECTED, totalstaroflevel);
+        PlayerPrefs.SetInt("totalstar" + GridManager.LEVEL_SELECTED, Mathf.Max(totalstaroflevel, PlayerPrefs.GetInt("totalstar" + GridManager.LEVEL_SELECTED)));
 
         if (GridManager.LEVEL_SELECTED < 100)
         {
@@ -1449,8 +1450,7 @@ public class LevelManager : MonoBehaviour
    
     /// <summary>
     /// Ticks once a second while at least 1 second is left. A pause or a win stops it, and
-    /// ContinuesCountDownTime has to start a new one. Starting it twice makes the clock run down
-    /// twice as fast.
+    /// ContinuesCountDownTime has to start a new one, which replaces any countdown still running.
     /// </summary>
     IEnumerator CountDown1Second()
     {
@@ -1465,13 +1465,18 @@ public class LevelManager : MonoBehaviour
 
     public void ContinuesCountDownTime()
     {
-        StartCoroutine(CountDown1Second());
+        if (countdown != null)
+        {
+            StopCoroutine(countdown);
+        }
+        countdown = StartCoroutine(CountDown1Second());
     }
     public void tutClickEvent(string tutevent)
     {
         if(tutevent=="opentut")
         {
-            // Opening a tutorial stops the clock. Closing it starts a new countdown coroutine.
+            // Opening a tutorial stops the clock. Closing it starts a new countdown coroutine in
+            // place of the old one.
             if (limittime)
             {
                 StopTimeCountDown = true;

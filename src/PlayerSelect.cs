@@ -76,7 +76,7 @@ public class PlayerSelect : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("totalstar" + level.ToString()) == 0)
             {
-                if(level == 1)
+                if(level == 1 || !MapManager.unlocknewlevel)
                 {
                     SetTextLevel();
                 }

@@ -19,6 +19,12 @@ public class PreloadPrefabs : MonoBehaviour
 
     void Awake()
     {
+        // The copy kept from the first load already holds the pools; a later load drops its own.
+        if (preloaded)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         DontDestroyOnLoad(this.gameObject);
     }
     // Use this for initialization

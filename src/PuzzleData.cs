@@ -19,7 +19,7 @@ public class PuzzleData : MonoBehaviour {
         RotateValue = startrotate;
         isblock = false;
         isrotating = false;
-        puzzlegameobject.transform.rotation = Quaternion.LookRotation(new Vector3(0, 0, 90 * startrotate));
+        puzzlegameobject.transform.rotation = Quaternion.Euler(0, 0, 90 * startrotate);
     }
 
     // Use this for initialization

@@ -82,7 +82,7 @@ public class SettingMenu : MonoBehaviour {
 		opening = false;
 		while (closing) {
 			if (tutorial != null) {
-				tutorial.anchoredPosition = Vector2.MoveTowards (tutorial.anchoredPosition, tut_des, speed * 4);
+				tutorial.anchoredPosition = Vector2.MoveTowards (tutorial.anchoredPosition, starpos, speed * 4);
 			}
 			back.anchoredPosition = Vector2.MoveTowards (back.anchoredPosition, starpos, speed*3);
 			music.anchoredPosition = Vector2.MoveTowards (music.anchoredPosition, starpos, speed*2);

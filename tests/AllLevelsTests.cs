@@ -29,6 +29,12 @@ namespace Tests
 		static int Win(int n, int stars)
 		{
 			Play.Level(n, saved: "totalcoin=0");
+			return Finish(stars);
+		}
+
+		// Plays the level shown from its start menu to a win with the given stars.
+		static int Finish(int stars)
+		{
 			Play.Do("press startplay", "wait 1.5");
 			if (Play.Manager.Owlgameobject.activeSelf) Play.Do("press skiptut", "wait 1");
 			LevelManager m = Play.Manager;
@@ -63,6 +69,9 @@ namespace Tests
 			Assert.False(MapManager.unlocknewlevel);
 			Assert.Equal(2, PlayerPrefs.GetInt("totalstar100"));
 			Assert.Contains("currentleveltxt=LEVEL 100", Play.Do("press replay", "wait 1.5"));
+			// A replay won with fewer stars keeps the best.
+			Finish(1);
+			Assert.Equal(2, PlayerPrefs.GetInt("totalstar100"));
 		}
 	}
 }

@@ -76,7 +76,7 @@ namespace Tests
 		{
 			Play.Start(saved: new[] { "activelevel1=1", "totalstar1=3", "activelevel2=1", "totalstar2=1", "activelevel3=1" });
 			string screen = Play.Do("press play", "wait 1");
-			Assert.Contains("levels: 1*** [1], 2* [2], 3, 4 locked", screen);
+			Assert.Contains("levels: 1*** [1], 2* [2], 3 [3], 4 locked", screen);
 			Assert.Equal(3, GridManager.LEVEL_SELECTED);
 			Vector3 level3 = GameObject.Find("Level (3)").transform.position, camera = Camera.main.transform.position;
 			Assert.Equal(Mathf.Clamp(level3.y, CameraMovement.minY, CameraMovement.maxY), camera.y, 3);
@@ -111,6 +111,11 @@ namespace Tests
 			Assert.Equal(CameraMovement.maxY, camera.transform.position.y, 3);
 			Play.Do("drag 0 0 0 60", "wait 1");
 			Assert.Equal(CameraMovement.minY, camera.transform.position.y, 3);
+			// A finger held down stops the glide of the drag before it.
+			Play.Do("drag 0 0 0.5 -1", "drag 1 1 1 1");
+			float held = camera.transform.position.y;
+			Play.Do("wait 1");
+			Assert.Equal(held, camera.transform.position.y, 3);
 			Play.Do("pinch 1 8", "pinch 1 8", "pinch 1 8");
 			Assert.Equal(1.8f, camera.orthographicSize, 3);
 			float halfWidth = 1.8f * Screen.width / Screen.height;
@@ -141,6 +146,7 @@ namespace Tests
 			Play.Start();
 			Assert.Contains("== home", Play.Do("press play", "wait 1", "key escape", "press norate", "wait 1"));
 			Assert.Contains("== home", Play.Do("press play", "wait 1", "press back", "press closerate", "wait 1"));
+			Assert.Single(Engine.Roots(), g => g.GetComponent<PreloadPrefabs>() != null);
 		}
 
 		[Fact]

@@ -101,6 +101,14 @@ namespace Tests
 			Assert.True(m.menuRewardvideo.activeSelf && !m.menuNoConection.activeSelf);
 			Play.Do("press closemenu_reward", "wait 1");
 			Assert.True(m.menuFailed.activeSelf);
+
+			// Online at the start, then the connection drops.
+			m = Ready(2);
+			Application.internetReachability = NetworkReachability.NotReachable;
+			m.MovesCountDown = 0;
+			m.CheckLevelStatus();
+			Play.Do("wait 0.5", "press watch", "wait 0.5");
+			Assert.True(m.menuNoConection.activeSelf);
 		}
 
 		[Fact]
@@ -232,6 +240,9 @@ namespace Tests
 			Assert.Equal(time - 4, m.TimesCountDown);
 			Play.Do("press closetut", "wait 2");
 			Assert.Equal(time - 6, m.TimesCountDown);
+			// Closed within the second, the tutorial leaves one clock running, not two.
+			Play.Do("press tutorial", "wait 0.5", "press closetut", "wait 2.5");
+			Assert.Equal(time - 8, m.TimesCountDown);
 		}
 
 		[Fact]

@@ -178,6 +178,7 @@ namespace UnityEngine
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Abs(float v) => Math.Abs(v);
 		public static int Abs(int v) => Math.Abs(v);
+		public static int Max(int a, int b) => Math.Max(a, b);
 		public static float Sqrt(float v) => (float)Math.Sqrt(v);
 		public static float Sin(float v) => (float)Math.Sin(v);
 		public static float Cos(float v) => (float)Math.Cos(v);
