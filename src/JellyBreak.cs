@@ -16,36 +16,34 @@ public class JellyBreak : MonoBehaviour
     {
         get
         {
-            return this.hit;
+            return hit;
         }
         set
         {
-            this.hit = value;
+            hit = value;
             SoundManager.PlaySound("icebreak");
             // A hit equal to Rigid breaks the block; a hit above Rigid does nothing more, so the
             // countdown drops only once.
-            if (this.hit >= this.Rigid)
+            if (hit >= Rigid)
             {
-                if (this.hit != this.Rigid)
+                if (hit != Rigid)
                 {
                     return;
                 }
-                Object.Instantiate(this.ParticleBreak, base.transform.position, Quaternion.identity);
+                Instantiate(ParticleBreak, transform.position, Quaternion.identity);
                 // Decremented exactly once per block, on the hit that reaches Rigid.
-                --this.levelmanager.IceBlockCountDown;
-                Object.Destroy(base.gameObject);
+                --levelmanager.IceBlockCountDown;
+                Destroy(gameObject);
                 return;
             }
-            Object.Instantiate(this.ParticleBreak, base.transform.position, Quaternion.identity);
+            Instantiate(ParticleBreak, transform.position, Quaternion.identity);
             // Hit 1 shows JellyState[0], so JellyState needs at least Rigid - 1 sprites; a hit of
             // zero here would index -1.
-            base.GetComponent<SpriteRenderer>().sprite = this.JellyState[this.hit - 1];
-            return;
+            GetComponent<SpriteRenderer>().sprite = JellyState[hit - 1];
         }
     }
     private void Start()
     {
-        this.hit = 0;
-        return;
+        hit = 0;
     }
 }

@@ -17,17 +17,15 @@ public class JewelBlock : MonoBehaviour
 
     private void Start()
     {
-        this.hit = 0;
+        hit = 0;
         // JewelBlockType indexes jewelssprite directly, so it must lie within 0 to
         // jewelssprite.Length - 1.
-        this.objectchidren.GetComponent<SpriteRenderer>().sprite = this.jewelssprite[this.JewelBlockType];
-        return;
+        objectchidren.GetComponent<SpriteRenderer>().sprite = jewelssprite[JewelBlockType];
     }
 
     public void SetStartSprite()
     {
-        this.objectchidren.GetComponent<SpriteRenderer>().sprite = this.jewelssprite[this.JewelBlockType];
-        return;
+        objectchidren.GetComponent<SpriteRenderer>().sprite = jewelssprite[JewelBlockType];
     }
     /// <summary>
     /// Hit counts up to Hardness; the block breaks only on the assignment that equals Hardness, and
@@ -37,37 +35,35 @@ public class JewelBlock : MonoBehaviour
     {
         get
         {
-            return this.hit;
+            return hit;
         }
         set
         {
-            this.hit = value;
+            hit = value;
             SoundManager.PlaySound("chainbreak");
-            if (this.hit >= this.Hardness)
+            if (hit >= Hardness)
             {
-                if (this.hit != this.Hardness)
+                if (hit != Hardness)
                 {
                     return;
                 }
-                Object.Instantiate(this.ParticleBlockBreak, base.transform.position, Quaternion.identity);
+                Instantiate(ParticleBlockBreak, transform.position, Quaternion.identity);
                 // The grid is told about the break before this object is destroyed, passing this
                 // block's cell, jewel type and special flag.
-                this.grimanager.BreakTileBlock(this.myX, this.myY, this.JewelBlockType, this._tilespecial);
+                grimanager.BreakTileBlock(myX, myY, JewelBlockType, _tilespecial);
                 // Reached once per block, so SpiderBlockCountDown falls by exactly one for each
                 // broken jewel block.
-                --this.levelmanager.SpiderBlockCountDown;
-                Object.Destroy(base.gameObject);
+                --levelmanager.SpiderBlockCountDown;
+                Destroy(gameObject);
                 return;
             }
-            Object.Instantiate(this.ParticleBlockBreak, base.transform.position, Quaternion.identity);
+            Instantiate(ParticleBlockBreak, transform.position, Quaternion.identity);
             // Hit 1 maps to JewelsBlockState[0]; the array must hold Hardness - 1 states, and a
             // hit of zero would index -1.
-            base.GetComponent<SpriteRenderer>().sprite = this.JewelsBlockState[this.hit - 1];
-            return;
+            GetComponent<SpriteRenderer>().sprite = JewelsBlockState[hit - 1];
         }
     }
     private void Update()
     {
-        return;
     }
 }

@@ -10,19 +10,11 @@ public class JsonData
     public string id;
     public string app_icon;
     public string pro_img;
-    public JsonData()
-    {
-        return;
-    }
 }
 [System.Serializable]
 public class ListJsonData
 {
     public System.Collections.Generic.List<JsonData> listjsondata;
-    public ListJsonData()
-    {
-        return;
-    }
 }
 
 public class JsonParse :MonoBehaviour 
@@ -41,11 +33,9 @@ public class JsonParse :MonoBehaviour
     public static Sprite spritemoregame;
     private void Awake()
     {
-        return;
     }
     private void Start()
     {
-        return;
     }
 
     public void ClickLoadMoregame()
