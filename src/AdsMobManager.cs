@@ -263,7 +263,7 @@ public class AdsMobManager : MonoBehaviour {
 	
 	private void FixedMultilScreenHome()
 	{
-		float screenratio = (float)Screen.width / (float)Screen.height;
+		float screenratio = (float)Screen.width / Screen.height;
 
 		if(screenratio < 0.68f)
 		{

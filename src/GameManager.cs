@@ -173,7 +173,7 @@ public class GameManager : MonoBehaviour {
     void FixedMultilScreen(){
         // Picks a fixed camera size by aspect band. Ratios in the gaps, such as 0.63 to 0.65, keep
         // the previous size.
-        float arspec = (float)Screen.width/(float)Screen.height;
+        float arspec = (float)Screen.width/Screen.height;
         if(arspec < 0.58f){
             Camera.main.orthographicSize = 6.8f;
         }  

@@ -305,11 +305,11 @@ public class GridManager : MonoBehaviour
 		// board on a 1080 x 1920 screen (aspect 0.5625) gives (4 + 0.3) * 1920 / 1080 ≈ 7.64.
 		if (Camera.main.aspect <= 0.74f)
 		{
-			Camera.main.orthographicSize = ((float)GridWidth / 2f + 0.3f) * (float)Screen.height / (float)Screen.width;
+			Camera.main.orthographicSize = (GridWidth / 2f + 0.3f) * Screen.height / Screen.width;
 		}
 		else
 		{
-			Camera.main.orthographicSize = ((float)GridWidth / 2f + 0.9f) * (float)Screen.height / (float)Screen.width;
+			Camera.main.orthographicSize = (GridWidth / 2f + 0.9f) * Screen.height / Screen.width;
 		}
 		bg.transform.localScale = new Vector3(Camera.main.orthographicSize / 4.2f, Camera.main.orthographicSize / 4.2f, 1f);
 		if (LEVEL_SELECTED <= 17)
@@ -353,7 +353,7 @@ public class GridManager : MonoBehaviour
 		// to 3.5. Width 7 gives 3 by integer division, so columns lie at -3 to 3.
 		if (GridWidth % 2 == 0)
 		{
-			Fixcenter_x = (float)GridWidth / 2f - 0.5f;
+			Fixcenter_x = GridWidth / 2f - 0.5f;
 		}
 		else
 		{
@@ -419,8 +419,8 @@ public class GridManager : MonoBehaviour
 					Grid[allTilenomal[randomtile].X, allTilenomal[randomtile].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[allTilenomal[randomtile].X, allTilenomal[randomtile].Y].TileControl._horizontal;
 					tiletodestroy.Add(new XY(allTilenomal[randomtile].X, allTilenomal[randomtile].Y));
 				}
-				SimplePool.Spawn(Score_Animation[9], new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
-				SimplePool.Spawn(particlefruit, new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
+				SimplePool.Spawn(Score_Animation[9], new Vector3(allTilenomal[randomtile].X - Fixcenter_x, allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
+				SimplePool.Spawn(particlefruit, new Vector3(allTilenomal[randomtile].X - Fixcenter_x, allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
 				AddScore(100);
 				// The chosen piece is removed from the list so it is never picked twice. The loop
 				// stops when the moves or seconds run out, or when no plain piece is left.
@@ -449,8 +449,8 @@ public class GridManager : MonoBehaviour
 					Grid[allTilenomal[randomtile].X, allTilenomal[randomtile].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[allTilenomal[randomtile].X, allTilenomal[randomtile].Y].TileControl._horizontal;
 					tiletodestroy.Add(new XY(allTilenomal[randomtile].X, allTilenomal[randomtile].Y));
 				}
-				SimplePool.Spawn(Score_Animation[9], new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
-				SimplePool.Spawn(particlefruit, new Vector3((float)allTilenomal[randomtile].X - Fixcenter_x, (float)allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
+				SimplePool.Spawn(Score_Animation[9], new Vector3(allTilenomal[randomtile].X - Fixcenter_x, allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
+				SimplePool.Spawn(particlefruit, new Vector3(allTilenomal[randomtile].X - Fixcenter_x, allTilenomal[randomtile].Y - Fixcenter_y, 0f), Quaternion.identity);
 				AddScore(100);
 				allTilenomal.RemoveAt(randomtile);
 				_levelmanager.TimesCountDown--;
@@ -788,7 +788,7 @@ public class GridManager : MonoBehaviour
 						// New pieces start above the board, one unit higher for each earlier spawn
 						// in this column (totaltilecreate). This keeps pieces spawned in the same
 						// column from overlapping.
-						GameObject newTileFruit = UnityEngine.Object.Instantiate(FruitPrefabs, new Vector2((float)i - Fixcenter_x, (float)GridHeight - Fixcenter_y + (float)totaltilecreate[i]), Quaternion.identity);
+						GameObject newTileFruit = UnityEngine.Object.Instantiate(FruitPrefabs, new Vector2(i - Fixcenter_x, GridHeight - Fixcenter_y + totaltilecreate[i]), Quaternion.identity);
 						newTileFruit.GetComponentInChildren<Renderer>().enabled = false;
 						TileControl tileControl2 = newTileFruit.GetComponent<TileControl>();
 						tileControl2.GridManager = this;
@@ -801,7 +801,7 @@ public class GridManager : MonoBehaviour
 						{
 							tileControl2.roadposition.Add(new Vector3(0f, 0f, -99f));
 						}
-						tileControl2.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+						tileControl2.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 						Grid[i, h] = new Tile(50, newTileFruit, tileControl2, Special.None, blowup: false);
 						create_new_fruit = false;
 						fruitinmap = newTileFruit;
@@ -809,7 +809,7 @@ public class GridManager : MonoBehaviour
 					else
 					{
 						int randomtile = UnityEngine.Random.Range(0, TilePrefabs.Length);
-						GameObject newTile = SimplePool.Spawn(TilePrefabs[randomtile], new Vector2((float)i - Fixcenter_x, (float)GridHeight - Fixcenter_y + (float)totaltilecreate[i]), Quaternion.identity);
+						GameObject newTile = SimplePool.Spawn(TilePrefabs[randomtile], new Vector2(i - Fixcenter_x, GridHeight - Fixcenter_y + totaltilecreate[i]), Quaternion.identity);
 						// The spawned piece is hidden until its movement shows it, so pieces above
 						// the board are not drawn.
 						newTile.GetComponentInChildren<Renderer>().enabled = false;
@@ -821,7 +821,7 @@ public class GridManager : MonoBehaviour
 						{
 							tileControl3.roadposition.Add(new Vector3(0f, 0f, -99f));
 						}
-						tileControl3.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+						tileControl3.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 						Grid[i, h] = new Tile(randomtile, newTile, tileControl3, Special.None, blowup: false);
 					}
 					// TileWait marks cells filled in this pass. The loop below then skips them
@@ -835,7 +835,7 @@ public class GridManager : MonoBehaviour
 				{
 					Grid[i, h] = Grid[i, h + 1];
 					Grid[i, h].TileControl.MyXY = new XY(i, h);
-					Grid[i, h].TileControl.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+					Grid[i, h].TileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 					Grid[i, h + 1] = new Tile();
 					TileWait[i, h] = 1;
 					checksetroad = true;
@@ -863,7 +863,7 @@ public class GridManager : MonoBehaviour
 					{
 						Grid[i, h] = Grid[i, tileonmap];
 						Grid[i, h].TileControl.MyXY = new XY(i, h);
-						Grid[i, h].TileControl.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+						Grid[i, h].TileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 						Grid[i, tileonmap] = new Tile();
 						TileWait[i, h] = 1;
 						checksetroad = true;
@@ -886,7 +886,7 @@ public class GridManager : MonoBehaviour
 						{
 							Grid[i, h] = Grid[i + 1, h + 1];
 							Grid[i, h].TileControl.MyXY = new XY(i, h);
-							Grid[i, h].TileControl.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+							Grid[i, h].TileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 							Grid[i + 1, h + 1] = new Tile();
 							TileWait[i, h] = 1;
 							checksetroad = true;
@@ -895,7 +895,7 @@ public class GridManager : MonoBehaviour
 						{
 							Grid[i, h] = Grid[i - 1, h + 1];
 							Grid[i, h].TileControl.MyXY = new XY(i, h);
-							Grid[i, h].TileControl.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+							Grid[i, h].TileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 							Grid[i - 1, h + 1] = new Tile();
 							TileWait[i, h] = 1;
 							checksetroad = true;
@@ -905,7 +905,7 @@ public class GridManager : MonoBehaviour
 					{
 						Grid[i, h] = Grid[i - 1, h + 1];
 						Grid[i, h].TileControl.MyXY = new XY(i, h);
-						Grid[i, h].TileControl.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+						Grid[i, h].TileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 						Grid[i - 1, h + 1] = new Tile();
 						TileWait[i, h] = 1;
 						checksetroad = true;
@@ -914,7 +914,7 @@ public class GridManager : MonoBehaviour
 					{
 						Grid[i, h] = Grid[i + 1, h + 1];
 						Grid[i, h].TileControl.MyXY = new XY(i, h);
-						Grid[i, h].TileControl.roadposition.Add(new Vector3((float)i - Fixcenter_x, (float)h - Fixcenter_y, 0f));
+						Grid[i, h].TileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
 						Grid[i + 1, h + 1] = new Tile();
 						TileWait[i, h] = 1;
 						checksetroad = true;
@@ -952,7 +952,7 @@ public class GridManager : MonoBehaviour
 	/// </summary>
 	public void BreakTileBlock(int x, int y, int _tiletype, Special _special)
 	{
-		GameObject newTile = SimplePool.Spawn(TilePrefabs[_tiletype], new Vector2((float)x - Fixcenter_x, (float)y - Fixcenter_y), Quaternion.identity);
+		GameObject newTile = SimplePool.Spawn(TilePrefabs[_tiletype], new Vector2(x - Fixcenter_x, y - Fixcenter_y), Quaternion.identity);
 		TileControl tileControl = newTile.GetComponent<TileControl>();
 		tileControl.GridManager = this;
 		tileControl.MyXY = new XY(x, y);
@@ -1032,7 +1032,7 @@ public class GridManager : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		Screen.SetResolution(Screen.width, Screen.height, fullscreen: true);
+		Screen.SetResolution(Screen.width, Screen.height, true);
 		bool hasfeed = false;
 		Grid = new Tile[GridWidth, GridHeight];
 		for (int i = 0; i < GridWidth; i++)
@@ -1048,11 +1048,11 @@ public class GridManager : MonoBehaviour
 				{
 					if ((i + j) % 2 == 0)
 					{
-						SimplePool.Spawn(tilewhiteprefab, new Vector3((float)i - Fixcenter_x, (float)j - Fixcenter_y, 0f), Quaternion.identity);
+						SimplePool.Spawn(tilewhiteprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
 					}
 					else
 					{
-						SimplePool.Spawn(tileblackprefab, new Vector3((float)i - Fixcenter_x, (float)j - Fixcenter_y, 0f), Quaternion.identity);
+						SimplePool.Spawn(tileblackprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
 					}
 				}
 				else
@@ -1063,7 +1063,7 @@ public class GridManager : MonoBehaviour
 		}
 		if (hasfeed)
 		{
-			PinUIobject.SetActive(value: true);
+			PinUIobject.SetActive(true);
 		}
 		for (int j2 = 0; j2 < GridWidth; j2++)
 		{
@@ -1073,7 +1073,7 @@ public class GridManager : MonoBehaviour
 				{
 				case 11:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1082,7 +1082,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 12:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1091,7 +1091,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 13:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[2], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1100,7 +1100,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 14:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[3], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[3], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1109,7 +1109,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 15:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[4], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[4], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1118,21 +1118,21 @@ public class GridManager : MonoBehaviour
 				}
 				case 21:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[j2, k] = newjelly;
 					newjelly.GetComponent<JellyBreak>().levelmanager = _levelmanager;
 					break;
 				}
 				case 22:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[j2, k] = newjelly;
 					newjelly.GetComponent<JellyBreak>().levelmanager = _levelmanager;
 					break;
 				}
 				case 23:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[2], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[j2, k] = newjelly;
 					newjelly.GetComponent<JellyBreak>().levelmanager = _levelmanager;
 					break;
@@ -1142,7 +1142,7 @@ public class GridManager : MonoBehaviour
 					// A jewel block gets a random piece type and records it in MapJewelBlock.
 					// Match scans read it from there.
 					int ranjex = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel30 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel30 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel30.GetComponent<JewelBlock>().grimanager = this;
 					newjewel30.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel30.GetComponent<JewelBlock>().myX = j2;
@@ -1155,7 +1155,7 @@ public class GridManager : MonoBehaviour
 				case 31:
 				{
 					int ranjex2 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel31 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel31 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel31.GetComponent<JewelBlock>().grimanager = this;
 					newjewel31.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel31.GetComponent<JewelBlock>().myX = j2;
@@ -1168,7 +1168,7 @@ public class GridManager : MonoBehaviour
 				case 35:
 				{
 					int ranjex3 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel35 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel35 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel35.GetComponent<JewelBlock>().grimanager = this;
 					newjewel35.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel35.GetComponent<JewelBlock>().myX = j2;
@@ -1181,7 +1181,7 @@ public class GridManager : MonoBehaviour
 				case 36:
 				{
 					int ranjex4 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel36 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel36 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel36.GetComponent<JewelBlock>().grimanager = this;
 					newjewel36.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel36.GetComponent<JewelBlock>().myX = j2;
@@ -1194,7 +1194,7 @@ public class GridManager : MonoBehaviour
 				case 40:
 				{
 					int ranjex5 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel40 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel40 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel40.GetComponent<JewelBlock>().grimanager = this;
 					newjewel40.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel40.GetComponent<JewelBlock>().myX = j2;
@@ -1207,7 +1207,7 @@ public class GridManager : MonoBehaviour
 				case 41:
 				{
 					int ranjex6 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel41 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel41 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel41.GetComponent<JewelBlock>().grimanager = this;
 					newjewel41.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel41.GetComponent<JewelBlock>().myX = j2;
@@ -1220,7 +1220,7 @@ public class GridManager : MonoBehaviour
 				case 45:
 				{
 					int ranjex7 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel45 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel45 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel45.GetComponent<JewelBlock>().grimanager = this;
 					newjewel45.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel45.GetComponent<JewelBlock>().myX = j2;
@@ -1233,7 +1233,7 @@ public class GridManager : MonoBehaviour
 				case 46:
 				{
 					int ranjex8 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel46 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel46 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel46.GetComponent<JewelBlock>().grimanager = this;
 					newjewel46.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel46.GetComponent<JewelBlock>().myX = j2;
@@ -1246,7 +1246,7 @@ public class GridManager : MonoBehaviour
 				case 51:
 				{
 					int ranjex9 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newboxjewel51 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[0], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newboxjewel51 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel51.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel51.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel51.GetComponent<BoxJewels>().myX = j2;
@@ -1258,7 +1258,7 @@ public class GridManager : MonoBehaviour
 				case 52:
 				{
 					int ranjex10 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newboxjewel52 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[1], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newboxjewel52 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel52.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel52.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel52.GetComponent<BoxJewels>().myX = j2;
@@ -1270,7 +1270,7 @@ public class GridManager : MonoBehaviour
 				case 53:
 				{
 					int ranjex11 = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newboxjewel53 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[2], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newboxjewel53 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel53.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel53.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel53.GetComponent<BoxJewels>().myX = j2;
@@ -1286,7 +1286,7 @@ public class GridManager : MonoBehaviour
 					// example, code 60 goes to group 4. Each cell takes the next prefab, indexed
 					// by how many pieces the group already has. A group must therefore not have
 					// more cells than its prefab array.
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle22prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle22prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata.puzzlegameobject = newpuzzlepart;
 					puzzledata.x = j2;
@@ -1302,7 +1302,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 58 || MapLevel[j2, k] == 59)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle22_2prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle22_2prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata2 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata2.puzzlegameobject = newpuzzlepart;
 					puzzledata2.x = j2;
@@ -1316,7 +1316,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 69 || MapLevel[j2, k] == 70)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle31prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle31prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata3 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata3.puzzlegameobject = newpuzzlepart;
 					puzzledata3.x = j2;
@@ -1330,7 +1330,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 71 || MapLevel[j2, k] == 72)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle14prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle14prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata4 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata4.puzzlegameobject = newpuzzlepart;
 					puzzledata4.x = j2;
@@ -1344,7 +1344,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 73 || MapLevel[j2, k] == 74)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle24prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle24prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata5 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata5.puzzlegameobject = newpuzzlepart;
 					puzzledata5.x = j2;
@@ -1358,7 +1358,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] >= 60 && MapLevel[j2, k] <= 62)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle23prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle23prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata6 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata6.puzzlegameobject = newpuzzlepart;
 					puzzledata6.x = j2;
@@ -1372,7 +1372,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] >= 63 && MapLevel[j2, k] <= 65)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle32prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle32prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata7 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata7.puzzlegameobject = newpuzzlepart;
 					puzzledata7.x = j2;
@@ -1386,7 +1386,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] >= 66 && MapLevel[j2, k] <= 68)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle33prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3((float)j2 - Fixcenter_x, (float)k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle33prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata8 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata8.puzzlegameobject = newpuzzlepart;
 					puzzledata8.x = j2;
@@ -1400,7 +1400,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 0)
 				{
-					SimplePool.Spawn(brick, new Vector2((float)j2 - Fixcenter_x, (float)k - Fixcenter_y), Quaternion.identity);
+					SimplePool.Spawn(brick, new Vector2(j2 - Fixcenter_x, k - Fixcenter_y), Quaternion.identity);
 				}
 				// Codes 2 and 11 to 19 become 0, 21 to 29 become 1, and 30 to 75 become 0. Blocks
 				// and puzzle cells therefore act as blocked cells until something changes them.
@@ -1440,11 +1440,11 @@ public class GridManager : MonoBehaviour
 					Grid[i, j] = new Tile(-9);
 					if ((i + j) % 2 == 0)
 					{
-						UnityEngine.Object.Instantiate(tilewhiteprefab, new Vector3((float)i - Fixcenter_x, (float)j - Fixcenter_y, 0f), Quaternion.identity);
+						UnityEngine.Object.Instantiate(tilewhiteprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
 					}
 					else
 					{
-						UnityEngine.Object.Instantiate(tileblackprefab, new Vector3((float)i - Fixcenter_x, (float)j - Fixcenter_y, 0f), Quaternion.identity);
+						UnityEngine.Object.Instantiate(tileblackprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
 					}
 				}
 			}
@@ -1457,7 +1457,7 @@ public class GridManager : MonoBehaviour
 				{
 				case 11:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[0], new Vector3((float)k - Fixcenter_x, (float)l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[0], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(k, l);
 					breakboxobject[k, l] = newbreakbox;
@@ -1465,7 +1465,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 12:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[1], new Vector3((float)k - Fixcenter_x, (float)l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[1], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(k, l);
 					breakboxobject[k, l] = newbreakbox;
@@ -1473,7 +1473,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 13:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[2], new Vector3((float)k - Fixcenter_x, (float)l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[2], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(k, l);
 					breakboxobject[k, l] = newbreakbox;
@@ -1481,26 +1481,26 @@ public class GridManager : MonoBehaviour
 				}
 				case 21:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[0], new Vector3((float)k - Fixcenter_x, (float)l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[0], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[k, l] = newjelly;
 					break;
 				}
 				case 22:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[1], new Vector3((float)k - Fixcenter_x, (float)l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[1], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[k, l] = newjelly;
 					break;
 				}
 				case 23:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[2], new Vector3((float)k - Fixcenter_x, (float)l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[2], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[k, l] = newjelly;
 					break;
 				}
 				}
 				if (MapLevel[k, l] == 0)
 				{
-					SimplePool.Spawn(brick, new Vector2((float)k - Fixcenter_x, (float)l - Fixcenter_y), Quaternion.identity);
+					SimplePool.Spawn(brick, new Vector2(k - Fixcenter_x, l - Fixcenter_y), Quaternion.identity);
 				}
 				if (MapLevel[k, l] == 2 || (MapLevel[k, l] > 10 && MapLevel[k, l] < 20))
 				{
@@ -1595,7 +1595,7 @@ public class GridManager : MonoBehaviour
 				if (MapLevel[x, j] == 1)
 				{
 					int randomtile = Grid[x, j].TileType;
-					GameObject newTile = SimplePool.Spawn(TilePrefabs[randomtile], new Vector2((float)x - Fixcenter_x, (float)j - Fixcenter_y), Quaternion.identity);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[randomtile], new Vector2(x - Fixcenter_x, j - Fixcenter_y), Quaternion.identity);
 					newTile.transform.SetParent(map);
 					TileControl tileControl = newTile.GetComponent<TileControl>();
 					Grid[x, j] = new Tile(randomtile, newTile, tileControl, Special.None, blowup: false);
@@ -1624,7 +1624,7 @@ public class GridManager : MonoBehaviour
 				if (Grid[x, j].TileType >= 0 && Grid[x, j].special == Special.None && Grid[x, j].TileType != 50)
 				{
 					int randomtile = Grid[x, j].TileType;
-					GameObject newTile = SimplePool.Spawn(TilePrefabs[randomtile], new Vector2((float)x - Fixcenter_x, (float)j - Fixcenter_y), Quaternion.identity);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[randomtile], new Vector2(x - Fixcenter_x, j - Fixcenter_y), Quaternion.identity);
 					newTile.transform.SetParent(map);
 					TileControl tileControl = newTile.GetComponent<TileControl>();
 					Grid[x, j] = new Tile(randomtile, newTile, tileControl, Special.None, blowup: false);
@@ -2049,8 +2049,8 @@ public class GridManager : MonoBehaviour
 					}
 					yield return new WaitForSeconds(0.04f);
 					tilesToDestroy.Add(new XY(w, j));
-					GameObject flashcreate = SimplePool.Spawn(flash, new Vector3((float)PlayerInput.switch_color2.X - Fixcenter_x, (float)PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
-					flashcreate.GetComponent<TrailFlash>().destination = new Vector3((float)w - Fixcenter_x, (float)j - Fixcenter_y, 0f);
+					GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_color2.X - Fixcenter_x, PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
+					flashcreate.GetComponent<TrailFlash>().destination = new Vector3(w - Fixcenter_x, j - Fixcenter_y, 0f);
 					flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
 					SetColorTrailFlash(flashcreate, tileType5);
 				}
@@ -2170,8 +2170,8 @@ public class GridManager : MonoBehaviour
 						}
 						Grid[x, i].pre_blow_up = true;
 						tilesToDestroy.Add(new XY(x, i));
-						GameObject flashcreate2 = SimplePool.Spawn(flash, new Vector3((float)PlayerInput.switch_special.X - Fixcenter_x, (float)PlayerInput.switch_special.Y - Fixcenter_y, 0f), Quaternion.identity);
-						flashcreate2.GetComponent<TrailFlash>().destination = new Vector3((float)x - Fixcenter_x, (float)i - Fixcenter_y, 0f);
+						GameObject flashcreate2 = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_special.X - Fixcenter_x, PlayerInput.switch_special.Y - Fixcenter_y, 0f), Quaternion.identity);
+						flashcreate2.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, i - Fixcenter_y, 0f);
 						flashcreate2.GetComponent<TrailFlash>().timefly = 0.3f;
 						SetColorTrailFlash(flashcreate2, TileType_temp2);
 						yield return new WaitForSeconds(0.05f);
@@ -2218,8 +2218,8 @@ public class GridManager : MonoBehaviour
 					if (!(JewelBlockObject[x, j] == null) || (Grid[x, j].TileType >= 0 && Grid[x, j].TileType <= 5) || Grid[x, j].TileType == 10)
 					{
 						Grid[x, j].special = Special.None;
-						GameObject flashcreate3 = SimplePool.Spawn(flash, new Vector3((float)PlayerInput.colorx - Fixcenter_x, (float)PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
-						flashcreate3.GetComponent<TrailFlash>().destination = new Vector3((float)x - Fixcenter_x, (float)j - Fixcenter_y, 0f);
+						GameObject flashcreate3 = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
+						flashcreate3.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
 						flashcreate3.GetComponent<TrailFlash>().timefly = 0.3f;
 						SetColorTrailFlash(flashcreate3, Grid[x, j].TileType);
 						StartCoroutine(ThreatShowAddScore(10, x, j));
@@ -2231,8 +2231,8 @@ public class GridManager : MonoBehaviour
 			{
 				Grid[GridWidth - 1, 0].special = Special.None;
 				tilesToDestroy.Add(new XY(GridWidth - 1, 0));
-				GameObject flashcreate4 = SimplePool.Spawn(flash, new Vector3((float)PlayerInput.colorx - Fixcenter_x, (float)PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
-				flashcreate4.GetComponent<TrailFlash>().destination = new Vector3((float)(GridWidth - 1) - Fixcenter_x, 0f - Fixcenter_y, 0f);
+				GameObject flashcreate4 = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
+				flashcreate4.GetComponent<TrailFlash>().destination = new Vector3(GridWidth - 1 - Fixcenter_x, 0f - Fixcenter_y, 0f);
 				flashcreate4.GetComponent<TrailFlash>().timefly = 0.3f;
 				SetColorTrailFlash(flashcreate4, Grid[GridWidth - 1, 0].TileType);
 			}
@@ -2264,8 +2264,8 @@ public class GridManager : MonoBehaviour
 						StartCoroutine(SetSpriteFruit(Grid[x, j], Special.Explosive));
 						Grid[x, j].pre_blow_up = true;
 						tilesToDestroy.Add(new XY(x, j));
-						GameObject flashcreate5 = SimplePool.Spawn(flash, new Vector3((float)PlayerInput.switch_color2.X - Fixcenter_x, (float)PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
-						flashcreate5.GetComponent<TrailFlash>().destination = new Vector3((float)x - Fixcenter_x, (float)j - Fixcenter_y, 0f);
+						GameObject flashcreate5 = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_color2.X - Fixcenter_x, PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
+						flashcreate5.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
 						flashcreate5.GetComponent<TrailFlash>().timefly = 0.3f;
 						SetColorTrailFlash(flashcreate5, TileType_temp3);
 						yield return new WaitForSeconds(0.05f);
@@ -2805,7 +2805,7 @@ public class GridManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator ShowNoPossible()
 	{
-		NoMatchedText.SetActive(value: true);
+		NoMatchedText.SetActive(true);
 		yield return new WaitForSeconds(0.3f);
 		for (int i = 0; i < GridWidth; i++)
 		{
@@ -2956,8 +2956,8 @@ public class GridManager : MonoBehaviour
 					{
 						if (Grid[l, j].TileType == randomtype2)
 						{
-							GameObject flashcreate = SimplePool.Spawn(flash, new Vector3((float)tilesToDestroy[k].X - Fixcenter_x, (float)tilesToDestroy[k].Y - Fixcenter_y, 0f), Quaternion.identity);
-							flashcreate.GetComponent<TrailFlash>().destination = new Vector3((float)l - Fixcenter_x, (float)j - Fixcenter_y, 0f);
+							GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(tilesToDestroy[k].X - Fixcenter_x, tilesToDestroy[k].Y - Fixcenter_y, 0f), Quaternion.identity);
+							flashcreate.GetComponent<TrailFlash>().destination = new Vector3(l - Fixcenter_x, j - Fixcenter_y, 0f);
 							flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
 							SetColorTrailFlash(flashcreate, randomtype2);
 						}
@@ -2998,7 +2998,7 @@ public class GridManager : MonoBehaviour
 			for (int m = 0; m < posSpecialCreated.Count; m++)
 			{
 				Grid[posSpecialCreated[m].X, posSpecialCreated[m].Y] = tileSpecialCreated[m];
-				SimplePool.Spawn(createspecialAnimation, new Vector3((float)posSpecialCreated[m].X - Fixcenter_x, (float)posSpecialCreated[m].Y - Fixcenter_y, 0f), Quaternion.identity);
+				SimplePool.Spawn(createspecialAnimation, new Vector3(posSpecialCreated[m].X - Fixcenter_x, posSpecialCreated[m].Y - Fixcenter_y, 0f), Quaternion.identity);
 			}
 			posSpecialCreated.Clear();
 			tileSpecialCreated.Clear();
@@ -3114,8 +3114,8 @@ public class GridManager : MonoBehaviour
 					{
 						if (Grid[j, i2].TileType == randomtype || MapJewelBlock[j, i2] == randomtype)
 						{
-							GameObject flashcreate = SimplePool.Spawn(flash, new Vector3((float)item.X - Fixcenter_x, (float)item.Y - Fixcenter_y, 0f), Quaternion.identity);
-							flashcreate.GetComponent<TrailFlash>().destination = new Vector3((float)j - Fixcenter_x, (float)i2 - Fixcenter_y, 0f);
+							GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(item.X - Fixcenter_x, item.Y - Fixcenter_y, 0f), Quaternion.identity);
+							flashcreate.GetComponent<TrailFlash>().destination = new Vector3(j - Fixcenter_x, i2 - Fixcenter_y, 0f);
 							flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
 							SetColorTrailFlash(flashcreate, randomtype);
 							// One flash is sent per target, 0.04 s apart, and the cells are
@@ -3182,7 +3182,7 @@ public class GridManager : MonoBehaviour
 					// Special pieces are spawned with their renderer off so they stay hidden while
 					// the chain runs; they are shown here once they own the cell.
 					tileSpecialCreated[i3].GO.GetComponentInChildren<Renderer>().enabled = true;
-					GameObject newcreateparticle = SimplePool.Spawn(createspecialAnimation, new Vector3((float)posSpecialCreated[i3].X - Fixcenter_x, (float)posSpecialCreated[i3].Y - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newcreateparticle = SimplePool.Spawn(createspecialAnimation, new Vector3(posSpecialCreated[i3].X - Fixcenter_x, posSpecialCreated[i3].Y - Fixcenter_y, 0f), Quaternion.identity);
 					newcreateparticle.transform.parent = Grid[posSpecialCreated[i3].X, posSpecialCreated[i3].Y].GO.transform;
 				}
 			}
@@ -4052,7 +4052,7 @@ public class GridManager : MonoBehaviour
 					randomTileType = UnityEngine.Random.Range(0, TilePrefabs.Length);
 				}
 			}
-			GameObject newTile = SimplePool.Spawn(TilePrefabs[randomTileType], new Vector2((float)index - Fixcenter_x, (float)GridHeight + (float)i - Fixcenter_y), Quaternion.identity);
+			GameObject newTile = SimplePool.Spawn(TilePrefabs[randomTileType], new Vector2(index - Fixcenter_x, GridHeight + i - Fixcenter_y), Quaternion.identity);
 			newTile.transform.SetParent(map);
 			TileControl tileControl = newTile.GetComponent<TileControl>();
 			tileControl.GridManager = this;

@@ -16,7 +16,7 @@ public class MoveOnListPoint : MonoBehaviour
     {
         nextPoint = 0;
         // Integer range 15 to 31 over 100 gives a speed of 0.15 to 0.31 units per second.
-        startspeed = (float)(UnityEngine.Random.Range(15, 32) / 100.0f);
+        startspeed = UnityEngine.Random.Range(15, 32) / 100.0f;
          cloudsprite = this.GetComponentInChildren<SpriteRenderer>();
         
     }
@@ -52,7 +52,7 @@ public class MoveOnListPoint : MonoBehaviour
 
             }
             // Each leg gets a new random speed.
-            startspeed = (float)(UnityEngine.Random.Range(15, 32)/100.0f);
+            startspeed = UnityEngine.Random.Range(15, 32)/100.0f;
 
         }
 

@@ -34,7 +34,7 @@ public static class SimplePool
 				return obj;
 			}
 		}
-		GameObject clone = (GameObject)Object.Instantiate(prefab, position, rotation);
+		GameObject clone = Object.Instantiate(prefab, position, rotation);
 		Object.DontDestroyOnLoad(clone);
 		prefabOf[clone] = prefab;
 		return clone;
