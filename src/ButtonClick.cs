@@ -180,14 +180,14 @@ public class ButtonClick : MonoBehaviour
                     
                     if(GameManager.Score_temp > PlayerPrefs.GetInt("rank"+rank))
                     {
-                        List<int> rank2 = new List<int>();
+                        List<int> lowerranks = new List<int>();
                         for (int a = rank; a < 10 - 1; a++)
                         {
-                            rank2.Add(PlayerPrefs.GetInt("rank" + a));
+                            lowerranks.Add(PlayerPrefs.GetInt("rank" + a));
                         }
                         for (int b = rank + 1; b < 10; b++)
                         {
-                            PlayerPrefs.SetInt("rank" + b, rank2[b - rank - 1]);
+                            PlayerPrefs.SetInt("rank" + b, lowerranks[b - rank - 1]);
                         }
                         PlayerPrefs.SetInt("rank" + rank, GameManager.Score_temp);
                         break;
@@ -206,14 +206,14 @@ public class ButtonClick : MonoBehaviour
 
                     if (GameManager.Score_temp > PlayerPrefs.GetInt("rankm" + rank))
                     {
-                        List<int> rank2 = new List<int>();
+                        List<int> lowerranks = new List<int>();
                         for (int a = rank; a < 10 - 1; a++)
                         {
-                            rank2.Add(PlayerPrefs.GetInt("rankm" + a));
+                            lowerranks.Add(PlayerPrefs.GetInt("rankm" + a));
                         }
                         for (int b = rank + 1; b < 10; b++)
                         {
-                            PlayerPrefs.SetInt("rankm" + b, rank2[b - rank - 1]);
+                            PlayerPrefs.SetInt("rankm" + b, lowerranks[b - rank - 1]);
                         }
                         PlayerPrefs.SetInt("rankm" + rank, GameManager.Score_temp);
                         break;

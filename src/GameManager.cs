@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour {
     /// <summary>
     /// Bonus tick counter; it starts at 1 and is reset in ShowNextLevel.
     /// </summary>
-    int iii = 1;
+    int bonusseconds = 1;
     // Properties
     public int Score
     {
@@ -120,12 +120,12 @@ public class GameManager : MonoBehaviour {
                             break;
                         }
                         if(Score_temp > PlayerPrefs.GetInt("rankm" + i)){
-                            List<int> dxs = new List<int>();
+                            List<int> lowerranks = new List<int>();
                             for (int j = i ; j < 9 ; j++){
-                                dxs.Add(PlayerPrefs.GetInt("rankm" + j));
+                                lowerranks.Add(PlayerPrefs.GetInt("rankm" + j));
                             }
                             for (int j = i+1 ; j < 10 ; j++){
-                                PlayerPrefs.SetInt("rankm" + j, dxs[j - i -1]);
+                                PlayerPrefs.SetInt("rankm" + j, lowerranks[j - i -1]);
                             }
                             PlayerPrefs.SetInt("rankm" + i, Score_temp);
                             break;
@@ -173,17 +173,17 @@ public class GameManager : MonoBehaviour {
     void FixedMultilScreen(){
         // Picks a fixed camera size by aspect band. Ratios in the gaps, such as 0.63 to 0.65, keep
         // the previous size.
-        float arspec = (float)Screen.width/Screen.height;
-        if(arspec < 0.58f){
+        float aspect = (float)Screen.width/Screen.height;
+        if(aspect < 0.58f){
             Camera.main.orthographicSize = 6.8f;
         }  
-        if(arspec > 0.58f && arspec<0.63f){
+        if(aspect > 0.58f && aspect<0.63f){
             Camera.main.orthographicSize = 6.6f;
         }
-        if(arspec >0.65f && arspec< 0.68f){
+        if(aspect >0.65f && aspect< 0.68f){
             Camera.main.orthographicSize = 6.5f;
         }
-        if(arspec>0.7f){
+        if(aspect>0.7f){
             Camera.main.orthographicSize = 6.13f;
         }
     }
@@ -197,19 +197,19 @@ public class GameManager : MonoBehaviour {
                 completecurrentlevel = false;
                 isadding = true;
                 if(addingscore){
-                    // One second of bonus is added every 0.02 s; the display shows TIME-iii while
-                    // the bonus text shows iii*10.
-                    if(TIME-iii>0){
+                    // One second of bonus is added every 0.02 s; the display shows
+                    // TIME-bonusseconds while the bonus text shows bonusseconds*10.
+                    if(TIME-bonusseconds>0){
                         if(!ButtonClick.offsound && !addingsound.isPlaying){
                             addingsound.Play();
                         }
                         timeaddbonus -= Time.deltaTime;
                         if(timeaddbonus <= 0){
                             timeaddbonus = 0.02f;
-                            iii++;
-                            score_bonus.text ="+" + (iii * 10);
-                            minute_text.text = string.Format("{0:D2}", (TIME-iii) / 60);
-                            seconds_text.text = string.Format("{0:D2}", (TIME-iii) - (TIME-iii) / 60 * 60);
+                            bonusseconds++;
+                            score_bonus.text ="+" + (bonusseconds * 10);
+                            minute_text.text = string.Format("{0:D2}", (TIME-bonusseconds) / 60);
+                            seconds_text.text = string.Format("{0:D2}", (TIME-bonusseconds) - (TIME-bonusseconds) / 60 * 60);
                         }
                     }else{
                         if(!ButtonClick.offsound){
@@ -310,7 +310,7 @@ public class GameManager : MonoBehaviour {
     void ShowNextLevel(){
         addingscore = isadding = shownextlevel = movedowndone = startcheckmovedone = completecurrentlevel = false;
         timeaddbonus = 0.02f;
-        iii = 1;
+        bonusseconds = 1;
         // Adds ten points for each second left at completion.
         score = Score + totalbonusScore * 10;
         Score_temp = score;
@@ -337,12 +337,12 @@ public class GameManager : MonoBehaviour {
                         break;
                     }
                     if(Score_temp > PlayerPrefs.GetInt("rankm" + i)){
-                        List<int> dxs = new List<int>();
+                        List<int> lowerranks = new List<int>();
                         for (int j = i ; j < 9 ; j++){
-                            dxs.Add(PlayerPrefs.GetInt("rankm" + j));
+                            lowerranks.Add(PlayerPrefs.GetInt("rankm" + j));
                         }
                         for (int j = i+1 ; j < 10 ; j++){
-                            PlayerPrefs.SetInt("rankm" + j, dxs[j - i -1]);
+                            PlayerPrefs.SetInt("rankm" + j, lowerranks[j - i -1]);
                         }
                         PlayerPrefs.SetInt("rankm" + i, Score_temp);
                         break;

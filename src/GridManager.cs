@@ -577,54 +577,54 @@ public class GridManager : MonoBehaviour
 		if (!PrefabsLoaded)
 		{
 			PrefabsLoaded = true;
-			GameObject[] object_temp = new GameObject[60];
-			for (int j2 = 0; j2 < 60; j2++)
+			GameObject[] warmed = new GameObject[60];
+			for (int i = 0; i < 60; i++)
 			{
-				object_temp[j2] = SimplePool.Spawn(particlefruit, Vector3.zero, Quaternion.identity);
+				warmed[i] = SimplePool.Spawn(particlefruit, Vector3.zero, Quaternion.identity);
 			}
-			for (int j3 = 0; j3 < 60; j3++)
+			for (int i = 0; i < 60; i++)
 			{
-				SimplePool.Despawn(object_temp[j3]);
+				SimplePool.Despawn(warmed[i]);
 			}
-			for (int j4 = 0; j4 < 60; j4++)
+			for (int i = 0; i < 60; i++)
 			{
-				object_temp[j4] = SimplePool.Spawn(Score_Animation[0], Vector3.zero, Quaternion.identity);
+				warmed[i] = SimplePool.Spawn(Score_Animation[0], Vector3.zero, Quaternion.identity);
 			}
-			for (int j5 = 0; j5 < 60; j5++)
+			for (int i = 0; i < 60; i++)
 			{
-				SimplePool.Despawn(object_temp[j5]);
+				SimplePool.Despawn(warmed[i]);
 			}
-			for (int j6 = 0; j6 < 20; j6++)
+			for (int i = 0; i < 20; i++)
 			{
-				object_temp[j6] = SimplePool.Spawn(Effect[0], Vector3.zero, Quaternion.identity);
+				warmed[i] = SimplePool.Spawn(Effect[0], Vector3.zero, Quaternion.identity);
 			}
-			for (int j7 = 0; j7 < 20; j7++)
+			for (int i = 0; i < 20; i++)
 			{
-				SimplePool.Despawn(object_temp[j7]);
+				SimplePool.Despawn(warmed[i]);
 			}
-			for (int j8 = 0; j8 < 20; j8++)
+			for (int i = 0; i < 20; i++)
 			{
-				object_temp[j8] = SimplePool.Spawn(Effect[1], Vector3.zero, Quaternion.identity);
+				warmed[i] = SimplePool.Spawn(Effect[1], Vector3.zero, Quaternion.identity);
 			}
-			for (int j9 = 0; j9 < 20; j9++)
+			for (int i = 0; i < 20; i++)
 			{
-				SimplePool.Despawn(object_temp[j9]);
+				SimplePool.Despawn(warmed[i]);
 			}
-			for (int k = 0; k < 20; k++)
+			for (int i = 0; i < 20; i++)
 			{
-				object_temp[k] = SimplePool.Spawn(Effect[2], Vector3.zero, Quaternion.identity);
+				warmed[i] = SimplePool.Spawn(Effect[2], Vector3.zero, Quaternion.identity);
 			}
-			for (int l = 0; l < 20; l++)
+			for (int i = 0; i < 20; i++)
 			{
-				SimplePool.Despawn(object_temp[l]);
+				SimplePool.Despawn(warmed[i]);
 			}
-			for (int m = 0; m < 20; m++)
+			for (int i = 0; i < 20; i++)
 			{
-				object_temp[m] = SimplePool.Spawn(flash, Vector3.zero, Quaternion.identity);
+				warmed[i] = SimplePool.Spawn(flash, Vector3.zero, Quaternion.identity);
 			}
-			for (int j11 = 0; j11 < 20; j11++)
+			for (int i = 0; i < 20; i++)
 			{
-				SimplePool.Despawn(object_temp[j11]);
+				SimplePool.Despawn(warmed[i]);
 			}
 			StartCoroutine(_levelmanager.ShowmenuStart());
 			yield break;
@@ -1033,7 +1033,7 @@ public class GridManager : MonoBehaviour
 	private void Start()
 	{
 		Screen.SetResolution(Screen.width, Screen.height, true);
-		bool hasfeed = false;
+		bool haspuzzle = false;
 		Grid = new Tile[GridWidth, GridHeight];
 		for (int i = 0; i < GridWidth; i++)
 		{
@@ -1041,7 +1041,7 @@ public class GridManager : MonoBehaviour
 			{
 				if (MapLevel[i, j] >= 56 && MapLevel[i, j] <= 74)
 				{
-					hasfeed = true;
+					haspuzzle = true;
 				}
 				// Cells with code 2 or 3 get no backdrop and are marked in TileEmpty.
 				if (MapLevel[i, j] != 2 && MapLevel[i, j] != 3)
@@ -1061,7 +1061,7 @@ public class GridManager : MonoBehaviour
 				}
 			}
 		}
-		if (hasfeed)
+		if (haspuzzle)
 		{
 			PinUIobject.SetActive(true);
 		}
@@ -1141,141 +1141,141 @@ public class GridManager : MonoBehaviour
 				{
 					// A jewel block gets a random piece type and records it in MapJewelBlock.
 					// Match scans read it from there.
-					int ranjex = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel30 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel30.GetComponent<JewelBlock>().grimanager = this;
 					newjewel30.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel30.GetComponent<JewelBlock>().myX = j2;
 					newjewel30.GetComponent<JewelBlock>().myY = k;
-					newjewel30.GetComponent<JewelBlock>().JewelBlockType = ranjex;
-					MapJewelBlock[j2, k] = ranjex;
+					newjewel30.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel30;
 					break;
 				}
 				case 31:
 				{
-					int ranjex2 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel31 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel31.GetComponent<JewelBlock>().grimanager = this;
 					newjewel31.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel31.GetComponent<JewelBlock>().myX = j2;
 					newjewel31.GetComponent<JewelBlock>().myY = k;
-					newjewel31.GetComponent<JewelBlock>().JewelBlockType = ranjex2;
-					MapJewelBlock[j2, k] = ranjex2;
+					newjewel31.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel31;
 					break;
 				}
 				case 35:
 				{
-					int ranjex3 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel35 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel35.GetComponent<JewelBlock>().grimanager = this;
 					newjewel35.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel35.GetComponent<JewelBlock>().myX = j2;
 					newjewel35.GetComponent<JewelBlock>().myY = k;
-					newjewel35.GetComponent<JewelBlock>().JewelBlockType = ranjex3;
-					MapJewelBlock[j2, k] = ranjex3;
+					newjewel35.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel35;
 					break;
 				}
 				case 36:
 				{
-					int ranjex4 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel36 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel36.GetComponent<JewelBlock>().grimanager = this;
 					newjewel36.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel36.GetComponent<JewelBlock>().myX = j2;
 					newjewel36.GetComponent<JewelBlock>().myY = k;
-					newjewel36.GetComponent<JewelBlock>().JewelBlockType = ranjex4;
-					MapJewelBlock[j2, k] = ranjex4;
+					newjewel36.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel36;
 					break;
 				}
 				case 40:
 				{
-					int ranjex5 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel40 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel40.GetComponent<JewelBlock>().grimanager = this;
 					newjewel40.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel40.GetComponent<JewelBlock>().myX = j2;
 					newjewel40.GetComponent<JewelBlock>().myY = k;
-					newjewel40.GetComponent<JewelBlock>().JewelBlockType = ranjex5;
-					MapJewelBlock[j2, k] = ranjex5;
+					newjewel40.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel40;
 					break;
 				}
 				case 41:
 				{
-					int ranjex6 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel41 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel41.GetComponent<JewelBlock>().grimanager = this;
 					newjewel41.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel41.GetComponent<JewelBlock>().myX = j2;
 					newjewel41.GetComponent<JewelBlock>().myY = k;
-					newjewel41.GetComponent<JewelBlock>().JewelBlockType = ranjex6;
-					MapJewelBlock[j2, k] = ranjex6;
+					newjewel41.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel41;
 					break;
 				}
 				case 45:
 				{
-					int ranjex7 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel45 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel45.GetComponent<JewelBlock>().grimanager = this;
 					newjewel45.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel45.GetComponent<JewelBlock>().myX = j2;
 					newjewel45.GetComponent<JewelBlock>().myY = k;
-					newjewel45.GetComponent<JewelBlock>().JewelBlockType = ranjex7;
-					MapJewelBlock[j2, k] = ranjex7;
+					newjewel45.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel45;
 					break;
 				}
 				case 46:
 				{
-					int ranjex8 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newjewel46 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel46.GetComponent<JewelBlock>().grimanager = this;
 					newjewel46.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel46.GetComponent<JewelBlock>().myX = j2;
 					newjewel46.GetComponent<JewelBlock>().myY = k;
-					newjewel46.GetComponent<JewelBlock>().JewelBlockType = ranjex8;
-					MapJewelBlock[j2, k] = ranjex8;
+					newjewel46.GetComponent<JewelBlock>().JewelBlockType = jeweltype;
+					MapJewelBlock[j2, k] = jeweltype;
 					JewelBlockObject[j2, k] = newjewel46;
 					break;
 				}
 				case 51:
 				{
-					int ranjex9 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newboxjewel51 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel51.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel51.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel51.GetComponent<BoxJewels>().myX = j2;
 					newboxjewel51.GetComponent<BoxJewels>().myY = k;
-					newboxjewel51.GetComponent<BoxJewels>().BoxJewelType = ranjex9;
+					newboxjewel51.GetComponent<BoxJewels>().BoxJewelType = jeweltype;
 					BoxJewelObject[j2, k] = newboxjewel51;
 					break;
 				}
 				case 52:
 				{
-					int ranjex10 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newboxjewel52 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel52.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel52.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel52.GetComponent<BoxJewels>().myX = j2;
 					newboxjewel52.GetComponent<BoxJewels>().myY = k;
-					newboxjewel52.GetComponent<BoxJewels>().BoxJewelType = ranjex10;
+					newboxjewel52.GetComponent<BoxJewels>().BoxJewelType = jeweltype;
 					BoxJewelObject[j2, k] = newboxjewel52;
 					break;
 				}
 				case 53:
 				{
-					int ranjex11 = UnityEngine.Random.Range(0, TilePrefabs.Length);
+					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
 					GameObject newboxjewel53 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel53.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel53.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel53.GetComponent<BoxJewels>().myX = j2;
 					newboxjewel53.GetComponent<BoxJewels>().myY = k;
-					newboxjewel53.GetComponent<BoxJewels>().BoxJewelType = ranjex11;
+					newboxjewel53.GetComponent<BoxJewels>().BoxJewelType = jeweltype;
 					BoxJewelObject[j2, k] = newboxjewel53;
 					break;
 				}

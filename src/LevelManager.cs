@@ -630,66 +630,56 @@ public class LevelManager : MonoBehaviour
         {
             img = allrequireimage[i];
 
-            Image t = ShowRequireImage[posrequire];
             ShowRequireImageFailed[posrequire].sprite = img;
-            t.sprite = img;
+            ShowRequireImage[posrequire].sprite = img;
 
-            Text ta = ShowRequireTxt[posrequire];
             text = "Clear " + totalrequireoption[i] + " this block";
             ShowRequireTxtFailed[posrequire].text = text;
-            ta.text = text;
+            ShowRequireTxt[posrequire].text = text;
         }
         else if (i <= 8)
         {
             img = allrequireimage[i];
 
-            Image t = ShowRequireImage[posrequire];
             ShowRequireImageFailed[posrequire].sprite = img;
-            t.sprite = img;
+            ShowRequireImage[posrequire].sprite = img;
 
-            Text ta = ShowRequireTxt[posrequire];
             text = "Collect  " + totalrequireoption[i]+" fruits";
             ShowRequireTxtFailed[posrequire].text = text;
-            ta.text = text;
+            ShowRequireTxt[posrequire].text = text;
         }
         else if (i == 9)
         {
             img = allrequireimage[i];
 
-            Image t = ShowRequireImage[posrequire];
             ShowRequireImageFailed[posrequire].sprite = img;
-            t.sprite = img;
+            ShowRequireImage[posrequire].sprite = img;
 
-            Text ta = ShowRequireTxt[posrequire];
             text = "Bring down  " + totalrequireoption[i] + " cherry";
             ShowRequireTxtFailed[posrequire].text = text;
-            ta.text = text;
+            ShowRequireTxt[posrequire].text = text;
         }
         else if (i == 10)
         {
             img = allrequireimage[i];
 
-            Image t = ShowRequireImage[posrequire];
             ShowRequireImageFailed[posrequire].sprite = img;
-            t.sprite = img;
+            ShowRequireImage[posrequire].sprite = img;
 
-            Text ta = ShowRequireTxt[posrequire];
             text = "Solve  " + totalrequireoption[i] + "  puzzle";
             ShowRequireTxtFailed[posrequire].text = text;
-            ta.text = text;
+            ShowRequireTxt[posrequire].text = text;
         }
         else if (i == 11)
         {
             img = allrequireimage[i];
 
-            Image t = ShowRequireImage[posrequire];
             ShowRequireImageFailed[posrequire].sprite = img;
-            t.sprite = img;
+            ShowRequireImage[posrequire].sprite = img;
 
-            Text ta = ShowRequireTxt[posrequire];
             text = "Clear  " + totalrequireoption[i] + " this block";
             ShowRequireTxtFailed[posrequire].text = text;
-            ta.text = text;
+            ShowRequireTxt[posrequire].text = text;
         }
     }
 

@@ -10,15 +10,15 @@ public class Loading : MonoBehaviour {
 
 	void Start () {
      // Pooled pieces survive scene changes, so they are returned before the next scene loads.
-     GameObject[] dsd = GameObject.FindGameObjectsWithTag("gem1");
-     for (int i = 0; i < dsd.Length; i++)
+     GameObject[] gems = GameObject.FindGameObjectsWithTag("gem1");
+     for (int i = 0; i < gems.Length; i++)
      {
-         SimplePool.Despawn(dsd[i]);
+         SimplePool.Despawn(gems[i]);
      }
-     GameObject[] dsd2 = GameObject.FindGameObjectsWithTag("tile");
-     for (int i = 0; i < dsd2.Length; i++)
+     GameObject[] tiles = GameObject.FindGameObjectsWithTag("tile");
+     for (int i = 0; i < tiles.Length; i++)
      {
-         SimplePool.Despawn(dsd2[i]);
+         SimplePool.Despawn(tiles[i]);
      }
      StartCoroutine(Loadlevel());
 	}
