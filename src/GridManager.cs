@@ -790,19 +790,19 @@ public class GridManager : MonoBehaviour
 						// column from overlapping.
 						GameObject newTileFruit = UnityEngine.Object.Instantiate(FruitPrefabs, new Vector2(i - Fixcenter_x, GridHeight - Fixcenter_y + totaltilecreate[i]), Quaternion.identity);
 						newTileFruit.GetComponentInChildren<Renderer>().enabled = false;
-						TileControl tileControl2 = newTileFruit.GetComponent<TileControl>();
-						tileControl2.GridManager = this;
-						tileControl2.MyXY = new XY(i, h);
+						TileControl tileControl = newTileFruit.GetComponent<TileControl>();
+						tileControl.GridManager = this;
+						tileControl.MyXY = new XY(i, h);
 						// The first waypoint carries the spawn count offset by 100. One waypoint
 						// with z = -99 is then added for each pass already run minus that count,
 						// so a later spawn waits its turn behind earlier pieces in the column.
-						tileControl2.roadposition.Add(new Vector3(100 + totaltilecreate[i], 0f, 0f));
-						for (int j2 = 0; j2 < loop - totaltilecreate[i]; j2++)
+						tileControl.roadposition.Add(new Vector3(100 + totaltilecreate[i], 0f, 0f));
+						for (int j = 0; j < loop - totaltilecreate[i]; j++)
 						{
-							tileControl2.roadposition.Add(new Vector3(0f, 0f, -99f));
+							tileControl.roadposition.Add(new Vector3(0f, 0f, -99f));
 						}
-						tileControl2.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
-						Grid[i, h] = new Tile(50, newTileFruit, tileControl2, Special.None, blowup: false);
+						tileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
+						Grid[i, h] = new Tile(50, newTileFruit, tileControl, Special.None, blowup: false);
 						create_new_fruit = false;
 						fruitinmap = newTileFruit;
 					}
@@ -813,16 +813,16 @@ public class GridManager : MonoBehaviour
 						// The spawned piece is hidden until its movement shows it, so pieces above
 						// the board are not drawn.
 						newTile.GetComponentInChildren<Renderer>().enabled = false;
-						TileControl tileControl3 = newTile.GetComponent<TileControl>();
-						tileControl3.GridManager = this;
-						tileControl3.MyXY = new XY(i, h);
-						tileControl3.roadposition.Add(new Vector3(100 + totaltilecreate[i], 0f, 0f));
-						for (int j3 = 0; j3 < loop - totaltilecreate[i]; j3++)
+						TileControl tileControl = newTile.GetComponent<TileControl>();
+						tileControl.GridManager = this;
+						tileControl.MyXY = new XY(i, h);
+						tileControl.roadposition.Add(new Vector3(100 + totaltilecreate[i], 0f, 0f));
+						for (int j = 0; j < loop - totaltilecreate[i]; j++)
 						{
-							tileControl3.roadposition.Add(new Vector3(0f, 0f, -99f));
+							tileControl.roadposition.Add(new Vector3(0f, 0f, -99f));
 						}
-						tileControl3.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
-						Grid[i, h] = new Tile(randomtile, newTile, tileControl3, Special.None, blowup: false);
+						tileControl.roadposition.Add(new Vector3(i - Fixcenter_x, h - Fixcenter_y, 0f));
+						Grid[i, h] = new Tile(randomtile, newTile, tileControl, Special.None, blowup: false);
 					}
 					// TileWait marks cells filled in this pass. The loop below then skips them
 					// when adding the "stay in place" waypoint.
@@ -1740,138 +1740,138 @@ public class GridManager : MonoBehaviour
 	{
 		List<XY> checkingTiles = new List<XY>();
 		List<XY> tilesToDestroy = new List<XY>();
-		List<List<XY>> checkHorizontal = new List<List<XY>>();
-		List<List<XY>> listVertical = new List<List<XY>>();
+		List<List<XY>> columnruns = new List<List<XY>>();
+		List<List<XY>> rowruns = new List<List<XY>>();
 		for (int k = 0; k < GridWidth; k++)
 		{
-			int tile5 = -1;
-			int jwType = -1;
+			int tiletype = -1;
+			int lasttype = -1;
 			for (int m = 0; m < GridHeight; m++)
 			{
 				if (MapJewelBlock[k, m] >= 0)
 				{
-					tile5 = MapJewelBlock[k, m];
+					tiletype = MapJewelBlock[k, m];
 				}
 				else
 				{
-					tile5 = Grid[k, m].TileType;
+					tiletype = Grid[k, m].TileType;
 				}
-				if (tile5 != jwType || (MapLevel[k, m] != 1 && JewelBlockObject[k, m] == null) || tile5 == -1)
+				if (tiletype != lasttype || (MapLevel[k, m] != 1 && JewelBlockObject[k, m] == null) || tiletype == -1)
 				{
 					if (checkingTiles.Count >= 3)
 					{
 						checkingTiles.Add(new XY(k, 500));
-						checkHorizontal.Add(checkingTiles);
+						columnruns.Add(checkingTiles);
 					}
 					checkingTiles.Clear();
 				}
 				checkingTiles.Add(new XY(k, m));
-				jwType = tile5;
+				lasttype = tiletype;
 			}
 		}
 		for (int j = 0; j < GridHeight; j++)
 		{
-			int tile4 = -1;
-			int jwType2 = -1;
+			int tiletype = -1;
+			int lasttype = -1;
 			for (int i = 0; i < GridWidth; i++)
 			{
 				if (MapJewelBlock[i, j] >= 0)
 				{
-					tile4 = MapJewelBlock[i, j];
+					tiletype = MapJewelBlock[i, j];
 				}
 				else
 				{
-					tile4 = Grid[i, j].TileType;
+					tiletype = Grid[i, j].TileType;
 				}
-				if (tile4 != jwType2 || (MapLevel[i, j] != 1 && JewelBlockObject[i, j] == null) || tile4 == -1)
+				if (tiletype != lasttype || (MapLevel[i, j] != 1 && JewelBlockObject[i, j] == null) || tiletype == -1)
 				{
 					if (checkingTiles.Count >= 3)
 					{
-						listVertical.Add(checkingTiles);
+						rowruns.Add(checkingTiles);
 					}
 					checkingTiles.Clear();
 				}
 				checkingTiles.Add(new XY(i, j));
-				jwType2 = tile4;
+				lasttype = tiletype;
 			}
 		}
-		foreach (List<XY> item4 in listVertical)
+		foreach (List<XY> row in rowruns)
 		{
-			for (int l = 0; l < item4.Count; l++)
+			for (int l = 0; l < row.Count; l++)
 			{
-				foreach (List<XY> item5 in checkHorizontal)
+				foreach (List<XY> column in columnruns)
 				{
-					if (item5[item5.Count - 1].X != item4[l].X)
+					if (column[column.Count - 1].X != row[l].X)
 					{
 						continue;
 					}
-					for (int g = 0; g < item5.Count - 1; g++)
+					for (int g = 0; g < column.Count - 1; g++)
 					{
-						if (item4[l].X != item5[g].X || item4[l].Y != item5[g].Y)
+						if (row[l].X != column[g].X || row[l].Y != column[g].Y)
 						{
 							continue;
 						}
-						if (item4.Count <= 4 && item5.Count - 1 <= 4 && Grid[item5[g].X, item5[g].Y].GO != null)
+						if (row.Count <= 4 && column.Count - 1 <= 4 && Grid[column[g].X, column[g].Y].GO != null)
 						{
-							GameObject newTileexplosio = SimplePool.Spawn(Grid[item5[g].X, item5[g].Y].GO, Grid[item5[g].X, item5[g].Y].GO.transform.position, Quaternion.identity);
-							newTileexplosio.GetComponentInChildren<Renderer>().enabled = false;
-							TileControl tileControl2 = newTileexplosio.GetComponent<TileControl>();
-							tileControl2.GridManager = this;
-							tileControl2.MyXY = new XY(item5[g].X, item5[g].Y);
-							newTileexplosio.GetComponentInChildren<SpriteRenderer>().sprite = tileControl2._explosive;
-							Tile newTileSpecial2 = new Tile(Grid[item5[g].X, item5[g].Y].TileType, newTileexplosio, tileControl2, Special.Explosive, blowup: true);
-							posSpecialCreated.Add(new XY(item5[g].X, item5[g].Y));
-							tileSpecialCreated.Add(newTileSpecial2);
-							item4.Insert(0, new XY(400, 0));
-							item5.Insert(0, new XY(400, 0));
+							GameObject newTile = SimplePool.Spawn(Grid[column[g].X, column[g].Y].GO, Grid[column[g].X, column[g].Y].GO.transform.position, Quaternion.identity);
+							newTile.GetComponentInChildren<Renderer>().enabled = false;
+							TileControl tileControl = newTile.GetComponent<TileControl>();
+							tileControl.GridManager = this;
+							tileControl.MyXY = new XY(column[g].X, column[g].Y);
+							newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._explosive;
+							Tile newTileSpecial = new Tile(Grid[column[g].X, column[g].Y].TileType, newTile, tileControl, Special.Explosive, blowup: true);
+							posSpecialCreated.Add(new XY(column[g].X, column[g].Y));
+							tileSpecialCreated.Add(newTileSpecial);
+							row.Insert(0, new XY(400, 0));
+							column.Insert(0, new XY(400, 0));
 						}
-						if (item4.Count >= 5 || item5.Count - 1 >= 5)
+						if (row.Count >= 5 || column.Count - 1 >= 5)
 						{
-							if (!(Grid[item5[g].X, item5[g].Y].GO != null))
+							if (!(Grid[column[g].X, column[g].Y].GO != null))
 							{
 								continue;
 							}
-							GameObject newTileexplosio = SimplePool.Spawn(Grid[item5[g].X, item5[g].Y].GO, Grid[item5[g].X, item5[g].Y].GO.transform.position, Quaternion.identity);
-							newTileexplosio.GetComponentInChildren<Renderer>().enabled = false;
-							TileControl tileControl3 = newTileexplosio.GetComponent<TileControl>();
-							tileControl3.GridManager = this;
-							tileControl3.MyXY = new XY(item5[g].X, item5[g].Y);
-							newTileexplosio.GetComponentInChildren<SpriteRenderer>().sprite = tileControl3._color;
-							Tile newTileSpecial3 = new Tile(10, newTileexplosio, tileControl3, Special.Color, blowup: true);
-							posSpecialCreated.Add(new XY(item5[g].X, item5[g].Y));
-							tileSpecialCreated.Add(newTileSpecial3);
-							item4.Insert(0, new XY(400, 0));
-							item5.Insert(0, new XY(400, 0));
+							GameObject newTile = SimplePool.Spawn(Grid[column[g].X, column[g].Y].GO, Grid[column[g].X, column[g].Y].GO.transform.position, Quaternion.identity);
+							newTile.GetComponentInChildren<Renderer>().enabled = false;
+							TileControl tileControl = newTile.GetComponent<TileControl>();
+							tileControl.GridManager = this;
+							tileControl.MyXY = new XY(column[g].X, column[g].Y);
+							newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+							Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+							posSpecialCreated.Add(new XY(column[g].X, column[g].Y));
+							tileSpecialCreated.Add(newTileSpecial);
+							row.Insert(0, new XY(400, 0));
+							column.Insert(0, new XY(400, 0));
 						}
 					}
 				}
 			}
 		}
-		for (int f = 0; f < checkHorizontal.Count; f++)
+		for (int f = 0; f < columnruns.Count; f++)
 		{
-			checkHorizontal[f].RemoveAt(checkHorizontal[f].Count - 1);
-			tilesToDestroy.AddRange(checkHorizontal[f]);
+			columnruns[f].RemoveAt(columnruns[f].Count - 1);
+			tilesToDestroy.AddRange(columnruns[f]);
 		}
-		for (int e = 0; e < listVertical.Count; e++)
+		for (int e = 0; e < rowruns.Count; e++)
 		{
-			tilesToDestroy.AddRange(listVertical[e]);
+			tilesToDestroy.AddRange(rowruns[e]);
 		}
-		foreach (List<XY> item6 in listVertical)
+		foreach (List<XY> row in rowruns)
 		{
-			if (item6[0].X == 400)
+			if (row[0].X == 400)
 			{
 				continue;
 			}
 			if (PlayerInput.is_selected)
 			{
 				bool IsFindDiamond6 = false;
-				for (int d = 0; d < item6.Count; d++)
+				for (int d = 0; d < row.Count; d++)
 				{
-					if (item6[d].X == PlayerInput.selected_xy.X && item6[d].Y == PlayerInput.selected_xy.Y)
+					if (row[d].X == PlayerInput.selected_xy.X && row[d].Y == PlayerInput.selected_xy.Y)
 					{
 						IsFindDiamond6 = true;
 					}
-					if (item6[d].X == PlayerInput.hit_xy.X && item6[d].Y == PlayerInput.hit_xy.Y)
+					if (row[d].X == PlayerInput.hit_xy.X && row[d].Y == PlayerInput.hit_xy.Y)
 					{
 						IsFindDiamond6 = true;
 					}
@@ -1879,76 +1879,76 @@ public class GridManager : MonoBehaviour
 					{
 						continue;
 					}
-					if (item6.Count == 4)
+					if (row.Count == 4)
 					{
-						GameObject newTileVertical8 = SimplePool.Spawn(Grid[item6[d].X, item6[d].Y].GO, Grid[item6[d].X, item6[d].Y].GO.transform.position, Quaternion.identity);
-						newTileVertical8.GetComponentInChildren<Renderer>().enabled = false;
-						TileControl tileControl4 = newTileVertical8.GetComponent<TileControl>();
-						tileControl4.GridManager = this;
-						tileControl4.MyXY = new XY(item6[d].X, item6[d].Y);
-						newTileVertical8.GetComponentInChildren<SpriteRenderer>().sprite = tileControl4._horizontal;
-						Tile newTileSpecial4 = new Tile(Grid[item6[d].X, item6[d].Y].TileType, newTileVertical8, tileControl4, Special.Horizontal, blowup: true);
-						posSpecialCreated.Add(new XY(item6[d].X, item6[d].Y));
-						tileSpecialCreated.Add(newTileSpecial4);
+						GameObject newTile = SimplePool.Spawn(Grid[row[d].X, row[d].Y].GO, Grid[row[d].X, row[d].Y].GO.transform.position, Quaternion.identity);
+						newTile.GetComponentInChildren<Renderer>().enabled = false;
+						TileControl tileControl = newTile.GetComponent<TileControl>();
+						tileControl.GridManager = this;
+						tileControl.MyXY = new XY(row[d].X, row[d].Y);
+						newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._horizontal;
+						Tile newTileSpecial = new Tile(Grid[row[d].X, row[d].Y].TileType, newTile, tileControl, Special.Horizontal, blowup: true);
+						posSpecialCreated.Add(new XY(row[d].X, row[d].Y));
+						tileSpecialCreated.Add(newTileSpecial);
 					}
-					else if (item6.Count >= 5)
+					else if (row.Count >= 5)
 					{
-						GameObject newTileVertical9 = SimplePool.Spawn(Grid[item6[d].X, item6[d].Y].GO, Grid[item6[d].X, item6[d].Y].GO.transform.position, Quaternion.identity);
-						newTileVertical9.GetComponentInChildren<Renderer>().enabled = false;
-						TileControl tileControl5 = newTileVertical9.GetComponent<TileControl>();
-						tileControl5.GridManager = this;
-						tileControl5.MyXY = new XY(item6[d].X, item6[d].Y);
-						newTileVertical9.GetComponentInChildren<SpriteRenderer>().sprite = tileControl5._color;
-						Tile newTileSpecial5 = new Tile(10, newTileVertical9, tileControl5, Special.Color, blowup: true);
-						posSpecialCreated.Add(new XY(item6[d].X, item6[d].Y));
-						tileSpecialCreated.Add(newTileSpecial5);
+						GameObject newTile = SimplePool.Spawn(Grid[row[d].X, row[d].Y].GO, Grid[row[d].X, row[d].Y].GO.transform.position, Quaternion.identity);
+						newTile.GetComponentInChildren<Renderer>().enabled = false;
+						TileControl tileControl = newTile.GetComponent<TileControl>();
+						tileControl.GridManager = this;
+						tileControl.MyXY = new XY(row[d].X, row[d].Y);
+						newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+						Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+						posSpecialCreated.Add(new XY(row[d].X, row[d].Y));
+						tileSpecialCreated.Add(newTileSpecial);
 					}
 					break;
 				}
 				continue;
 			}
-			int randomtile = UnityEngine.Random.Range(0, item6.Count);
-			if (item6.Count == 4)
+			int randomtile = UnityEngine.Random.Range(0, row.Count);
+			if (row.Count == 4)
 			{
-				GameObject newTileVertical = SimplePool.Spawn(Grid[item6[randomtile].X, item6[randomtile].Y].GO, Grid[item6[randomtile].X, item6[randomtile].Y].GO.transform.position, Quaternion.identity);
-				newTileVertical.GetComponentInChildren<Renderer>().enabled = false;
-				TileControl tileControl = newTileVertical.GetComponent<TileControl>();
+				GameObject newTile = SimplePool.Spawn(Grid[row[randomtile].X, row[randomtile].Y].GO, Grid[row[randomtile].X, row[randomtile].Y].GO.transform.position, Quaternion.identity);
+				newTile.GetComponentInChildren<Renderer>().enabled = false;
+				TileControl tileControl = newTile.GetComponent<TileControl>();
 				tileControl.GridManager = this;
-				tileControl.MyXY = new XY(item6[randomtile].X, item6[randomtile].Y);
-				newTileVertical.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._horizontal;
-				Tile newTileSpecial = new Tile(Grid[item6[randomtile].X, item6[randomtile].Y].TileType, newTileVertical, tileControl, Special.Horizontal, blowup: true);
-				posSpecialCreated.Add(new XY(item6[randomtile].X, item6[randomtile].Y));
+				tileControl.MyXY = new XY(row[randomtile].X, row[randomtile].Y);
+				newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._horizontal;
+				Tile newTileSpecial = new Tile(Grid[row[randomtile].X, row[randomtile].Y].TileType, newTile, tileControl, Special.Horizontal, blowup: true);
+				posSpecialCreated.Add(new XY(row[randomtile].X, row[randomtile].Y));
 				tileSpecialCreated.Add(newTileSpecial);
 			}
-			else if (item6.Count >= 5)
+			else if (row.Count >= 5)
 			{
-				GameObject newTileVertical2 = SimplePool.Spawn(Grid[item6[randomtile].X, item6[randomtile].Y].GO, Grid[item6[randomtile].X, item6[randomtile].Y].GO.transform.position, Quaternion.identity);
-				newTileVertical2.GetComponentInChildren<Renderer>().enabled = false;
-				TileControl tileControl6 = newTileVertical2.GetComponent<TileControl>();
-				tileControl6.GridManager = this;
-				tileControl6.MyXY = new XY(item6[randomtile].X, item6[randomtile].Y);
-				newTileVertical2.GetComponentInChildren<SpriteRenderer>().sprite = tileControl6._color;
-				Tile newTileSpecial6 = new Tile(10, newTileVertical2, tileControl6, Special.Color, blowup: true);
-				posSpecialCreated.Add(new XY(item6[randomtile].X, item6[randomtile].Y));
-				tileSpecialCreated.Add(newTileSpecial6);
+				GameObject newTile = SimplePool.Spawn(Grid[row[randomtile].X, row[randomtile].Y].GO, Grid[row[randomtile].X, row[randomtile].Y].GO.transform.position, Quaternion.identity);
+				newTile.GetComponentInChildren<Renderer>().enabled = false;
+				TileControl tileControl = newTile.GetComponent<TileControl>();
+				tileControl.GridManager = this;
+				tileControl.MyXY = new XY(row[randomtile].X, row[randomtile].Y);
+				newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+				Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+				posSpecialCreated.Add(new XY(row[randomtile].X, row[randomtile].Y));
+				tileSpecialCreated.Add(newTileSpecial);
 			}
 		}
-		foreach (List<XY> item7 in checkHorizontal)
+		foreach (List<XY> column in columnruns)
 		{
-			if (item7[0].X == 400)
+			if (column[0].X == 400)
 			{
 				continue;
 			}
 			if (PlayerInput.is_selected)
 			{
 				bool IsFindDiamond7 = false;
-				for (int c = 0; c < item7.Count; c++)
+				for (int c = 0; c < column.Count; c++)
 				{
-					if (item7[c].X == PlayerInput.selected_xy.X && item7[c].Y == PlayerInput.selected_xy.Y)
+					if (column[c].X == PlayerInput.selected_xy.X && column[c].Y == PlayerInput.selected_xy.Y)
 					{
 						IsFindDiamond7 = true;
 					}
-					if (item7[c].X == PlayerInput.hit_xy.X && item7[c].Y == PlayerInput.hit_xy.Y)
+					if (column[c].X == PlayerInput.hit_xy.X && column[c].Y == PlayerInput.hit_xy.Y)
 					{
 						IsFindDiamond7 = true;
 					}
@@ -1956,58 +1956,58 @@ public class GridManager : MonoBehaviour
 					{
 						continue;
 					}
-					if (item7.Count == 4)
+					if (column.Count == 4)
 					{
-						GameObject newTileVertical10 = SimplePool.Spawn(Grid[item7[c].X, item7[c].Y].GO, Grid[item7[c].X, item7[c].Y].GO.transform.position, Quaternion.identity);
-						newTileVertical10.GetComponentInChildren<Renderer>().enabled = false;
-						TileControl tileControl7 = newTileVertical10.GetComponent<TileControl>();
-						tileControl7.GridManager = this;
-						tileControl7.MyXY = new XY(item7[c].X, item7[c].Y);
-						newTileVertical10.GetComponentInChildren<SpriteRenderer>().sprite = tileControl7._vertical;
-						Tile newTileSpecial7 = new Tile(Grid[item7[c].X, item7[c].Y].TileType, newTileVertical10, tileControl7, Special.Vertical, blowup: true);
-						posSpecialCreated.Add(new XY(item7[c].X, item7[c].Y));
-						tileSpecialCreated.Add(newTileSpecial7);
+						GameObject newTile = SimplePool.Spawn(Grid[column[c].X, column[c].Y].GO, Grid[column[c].X, column[c].Y].GO.transform.position, Quaternion.identity);
+						newTile.GetComponentInChildren<Renderer>().enabled = false;
+						TileControl tileControl = newTile.GetComponent<TileControl>();
+						tileControl.GridManager = this;
+						tileControl.MyXY = new XY(column[c].X, column[c].Y);
+						newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._vertical;
+						Tile newTileSpecial = new Tile(Grid[column[c].X, column[c].Y].TileType, newTile, tileControl, Special.Vertical, blowup: true);
+						posSpecialCreated.Add(new XY(column[c].X, column[c].Y));
+						tileSpecialCreated.Add(newTileSpecial);
 					}
-					else if (item7.Count >= 5)
+					else if (column.Count >= 5)
 					{
-						GameObject newTileVertical11 = SimplePool.Spawn(Grid[item7[c].X, item7[c].Y].GO, Grid[item7[c].X, item7[c].Y].GO.transform.position, Quaternion.identity);
-						newTileVertical11.GetComponentInChildren<Renderer>().enabled = false;
-						TileControl tileControl8 = newTileVertical11.GetComponent<TileControl>();
-						tileControl8.GridManager = this;
-						tileControl8.MyXY = new XY(item7[c].X, item7[c].Y);
-						newTileVertical11.GetComponentInChildren<SpriteRenderer>().sprite = tileControl8._color;
-						Tile newTileSpecial8 = new Tile(10, newTileVertical11, tileControl8, Special.Color, blowup: true);
-						posSpecialCreated.Add(new XY(item7[c].X, item7[c].Y));
-						tileSpecialCreated.Add(newTileSpecial8);
+						GameObject newTile = SimplePool.Spawn(Grid[column[c].X, column[c].Y].GO, Grid[column[c].X, column[c].Y].GO.transform.position, Quaternion.identity);
+						newTile.GetComponentInChildren<Renderer>().enabled = false;
+						TileControl tileControl = newTile.GetComponent<TileControl>();
+						tileControl.GridManager = this;
+						tileControl.MyXY = new XY(column[c].X, column[c].Y);
+						newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+						Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+						posSpecialCreated.Add(new XY(column[c].X, column[c].Y));
+						tileSpecialCreated.Add(newTileSpecial);
 					}
 					break;
 				}
 				continue;
 			}
-			int randomtile = UnityEngine.Random.Range(0, item7.Count);
-			if (item7.Count == 4)
+			int randomtile = UnityEngine.Random.Range(0, column.Count);
+			if (column.Count == 4)
 			{
-				GameObject newTileVertical3 = SimplePool.Spawn(Grid[item7[randomtile].X, item7[randomtile].Y].GO, Grid[item7[randomtile].X, item7[randomtile].Y].GO.transform.position, Quaternion.identity);
-				newTileVertical3.GetComponentInChildren<Renderer>().enabled = false;
-				TileControl tileControl9 = newTileVertical3.GetComponent<TileControl>();
-				tileControl9.GridManager = this;
-				tileControl9.MyXY = new XY(item7[randomtile].X, item7[randomtile].Y);
-				newTileVertical3.GetComponentInChildren<SpriteRenderer>().sprite = tileControl9._vertical;
-				Tile newTileSpecial9 = new Tile(Grid[item7[randomtile].X, item7[randomtile].Y].TileType, newTileVertical3, tileControl9, Special.Vertical, blowup: true);
-				posSpecialCreated.Add(new XY(item7[randomtile].X, item7[randomtile].Y));
-				tileSpecialCreated.Add(newTileSpecial9);
+				GameObject newTile = SimplePool.Spawn(Grid[column[randomtile].X, column[randomtile].Y].GO, Grid[column[randomtile].X, column[randomtile].Y].GO.transform.position, Quaternion.identity);
+				newTile.GetComponentInChildren<Renderer>().enabled = false;
+				TileControl tileControl = newTile.GetComponent<TileControl>();
+				tileControl.GridManager = this;
+				tileControl.MyXY = new XY(column[randomtile].X, column[randomtile].Y);
+				newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._vertical;
+				Tile newTileSpecial = new Tile(Grid[column[randomtile].X, column[randomtile].Y].TileType, newTile, tileControl, Special.Vertical, blowup: true);
+				posSpecialCreated.Add(new XY(column[randomtile].X, column[randomtile].Y));
+				tileSpecialCreated.Add(newTileSpecial);
 			}
-			else if (item7.Count >= 5)
+			else if (column.Count >= 5)
 			{
-				GameObject newTileVertical4 = SimplePool.Spawn(Grid[item7[randomtile].X, item7[randomtile].Y].GO, Grid[item7[randomtile].X, item7[randomtile].Y].GO.transform.position, Quaternion.identity);
-				newTileVertical4.GetComponentInChildren<Renderer>().enabled = false;
-				TileControl tileControl10 = newTileVertical4.GetComponent<TileControl>();
-				tileControl10.GridManager = this;
-				tileControl10.MyXY = new XY(item7[randomtile].X, item7[randomtile].Y);
-				newTileVertical4.GetComponentInChildren<SpriteRenderer>().sprite = tileControl10._color;
-				Tile newTileSpecial10 = new Tile(10, newTileVertical4, tileControl10, Special.Color, blowup: true);
-				posSpecialCreated.Add(new XY(item7[randomtile].X, item7[randomtile].Y));
-				tileSpecialCreated.Add(newTileSpecial10);
+				GameObject newTile = SimplePool.Spawn(Grid[column[randomtile].X, column[randomtile].Y].GO, Grid[column[randomtile].X, column[randomtile].Y].GO.transform.position, Quaternion.identity);
+				newTile.GetComponentInChildren<Renderer>().enabled = false;
+				TileControl tileControl = newTile.GetComponent<TileControl>();
+				tileControl.GridManager = this;
+				tileControl.MyXY = new XY(column[randomtile].X, column[randomtile].Y);
+				newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+				Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+				posSpecialCreated.Add(new XY(column[randomtile].X, column[randomtile].Y));
+				tileSpecialCreated.Add(newTileSpecial);
 			}
 		}
 	}
@@ -2062,9 +2062,9 @@ public class GridManager : MonoBehaviour
 		}
 		else if (PlayerInput.is_switchVH)
 		{
-			GameObject newTileVertical = SimplePool.Spawn(Effect[3], Grid[PlayerInput.switch_special.X, PlayerInput.switch_special.Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical, PlayerInput.selectedtype1, 1);
-			SetColorEffect(newTileVertical, PlayerInput.selectedtype2, 2);
+			GameObject effect = SimplePool.Spawn(Effect[3], Grid[PlayerInput.switch_special.X, PlayerInput.switch_special.Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, PlayerInput.selectedtype1, 1);
+			SetColorEffect(effect, PlayerInput.selectedtype2, 2);
 			for (int x = 0; x < GridHeight; x++)
 			{
 				tilesToDestroy.Add(new XY(PlayerInput.switch_special.X, x));
@@ -2082,9 +2082,9 @@ public class GridManager : MonoBehaviour
 		}
 		else if (PlayerInput.is_switchVH_E)
 		{
-			GameObject newTileVertical2 = SimplePool.Spawn(Effect[4], Grid[PlayerInput.switch_special.X, PlayerInput.switch_special.Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical2, PlayerInput.selectedtype1, 1);
-			SetColorEffect(newTileVertical2, PlayerInput.selectedtype2, 2);
+			GameObject effect = SimplePool.Spawn(Effect[4], Grid[PlayerInput.switch_special.X, PlayerInput.switch_special.Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, PlayerInput.selectedtype1, 1);
+			SetColorEffect(effect, PlayerInput.selectedtype2, 2);
 			for (int h = 0; h < GridWidth; h++)
 			{
 				// Line specials lying along the cleared rows or columns are reset to None. They
@@ -2170,10 +2170,10 @@ public class GridManager : MonoBehaviour
 						}
 						Grid[x, i].pre_blow_up = true;
 						tilesToDestroy.Add(new XY(x, i));
-						GameObject flashcreate2 = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_special.X - Fixcenter_x, PlayerInput.switch_special.Y - Fixcenter_y, 0f), Quaternion.identity);
-						flashcreate2.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, i - Fixcenter_y, 0f);
-						flashcreate2.GetComponent<TrailFlash>().timefly = 0.3f;
-						SetColorTrailFlash(flashcreate2, TileType_temp2);
+						GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_special.X - Fixcenter_x, PlayerInput.switch_special.Y - Fixcenter_y, 0f), Quaternion.identity);
+						flashcreate.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, i - Fixcenter_y, 0f);
+						flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
+						SetColorTrailFlash(flashcreate, TileType_temp2);
 						yield return new WaitForSeconds(0.05f);
 					}
 					if (MapJewelBlock[x, i] == TileType_temp2)
@@ -2218,10 +2218,10 @@ public class GridManager : MonoBehaviour
 					if (!(JewelBlockObject[x, j] == null) || (Grid[x, j].TileType >= 0 && Grid[x, j].TileType <= 5) || Grid[x, j].TileType == 10)
 					{
 						Grid[x, j].special = Special.None;
-						GameObject flashcreate3 = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
-						flashcreate3.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
-						flashcreate3.GetComponent<TrailFlash>().timefly = 0.3f;
-						SetColorTrailFlash(flashcreate3, Grid[x, j].TileType);
+						GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
+						flashcreate.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
+						flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
+						SetColorTrailFlash(flashcreate, Grid[x, j].TileType);
 						StartCoroutine(ThreatShowAddScore(10, x, j));
 						yield return new WaitForSeconds(0.05f);
 					}
@@ -2231,10 +2231,10 @@ public class GridManager : MonoBehaviour
 			{
 				Grid[GridWidth - 1, 0].special = Special.None;
 				tilesToDestroy.Add(new XY(GridWidth - 1, 0));
-				GameObject flashcreate4 = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
-				flashcreate4.GetComponent<TrailFlash>().destination = new Vector3(GridWidth - 1 - Fixcenter_x, 0f - Fixcenter_y, 0f);
-				flashcreate4.GetComponent<TrailFlash>().timefly = 0.3f;
-				SetColorTrailFlash(flashcreate4, Grid[GridWidth - 1, 0].TileType);
+				GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
+				flashcreate.GetComponent<TrailFlash>().destination = new Vector3(GridWidth - 1 - Fixcenter_x, 0f - Fixcenter_y, 0f);
+				flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
+				SetColorTrailFlash(flashcreate, Grid[GridWidth - 1, 0].TileType);
 			}
 			else
 			{
@@ -2264,10 +2264,10 @@ public class GridManager : MonoBehaviour
 						StartCoroutine(SetSpriteFruit(Grid[x, j], Special.Explosive));
 						Grid[x, j].pre_blow_up = true;
 						tilesToDestroy.Add(new XY(x, j));
-						GameObject flashcreate5 = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_color2.X - Fixcenter_x, PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
-						flashcreate5.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
-						flashcreate5.GetComponent<TrailFlash>().timefly = 0.3f;
-						SetColorTrailFlash(flashcreate5, TileType_temp3);
+						GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_color2.X - Fixcenter_x, PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
+						flashcreate.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
+						flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
+						SetColorTrailFlash(flashcreate, TileType_temp3);
 						yield return new WaitForSeconds(0.05f);
 					}
 					if (MapJewelBlock[x, j] == TileType_temp3)
@@ -2311,16 +2311,16 @@ public class GridManager : MonoBehaviour
 		}
 		else
 		{
-			List<List<XY>> checkHorizontal = new List<List<XY>>();
-			List<List<XY>> listVertical = new List<List<XY>>();
+			List<List<XY>> columnruns = new List<List<XY>>();
+			List<List<XY>> rowruns = new List<List<XY>>();
 			List<int> countcheck = new List<int>();
 			// This pass walks each column bottom to top. A run ends when the type changes, when
 			// the cell is non-playable and holds no jewel block, or when the cell is empty. A
 			// jewel block counts with its MapJewelBlock type.
 			for (int f = 0; f < GridWidth; f++)
 			{
-				int tile3 = -1;
-				int jwType7 = -1;
+				int tiletype = -1;
+				int lasttype = -1;
 				// A run still open at the end of the previous column is saved when the next column
 				// starts. The very last cell of the board saves its own open run.
 				if (checkingTiles.Count >= 3)
@@ -2330,7 +2330,7 @@ public class GridManager : MonoBehaviour
 					{
 						templist.Add(new XY(checkingTiles[i].X, checkingTiles[i].Y));
 					}
-					checkHorizontal.Add(templist);
+					columnruns.Add(templist);
 					countcheck.Add(f);
 				}
 				checkingTiles.Clear();
@@ -2339,57 +2339,57 @@ public class GridManager : MonoBehaviour
 				{
 					if (MapJewelBlock[f, j] >= 0)
 					{
-						tile3 = MapJewelBlock[f, j];
+						tiletype = MapJewelBlock[f, j];
 					}
 					else
 					{
-						tile3 = Grid[f, j].TileType;
+						tiletype = Grid[f, j].TileType;
 					}
 					// Example: a column reading 2, 2, 2, 5 from the bottom saves the run of three
 					// cells when the 5 is reached.
-					if (tile3 != jwType7 || (MapLevel[f, j] != 1 && JewelBlockObject[f, j] == null) || tile3 == -1)
+					if (tiletype != lasttype || (MapLevel[f, j] != 1 && JewelBlockObject[f, j] == null) || tiletype == -1)
 					{
 						if (checkingTiles.Count >= 3)
 						{
-							List<XY> templist2 = new List<XY>();
+							List<XY> templist = new List<XY>();
 							for (int k = 0; k < checkingTiles.Count; k++)
 							{
-								templist2.Add(new XY(checkingTiles[k].X, checkingTiles[k].Y));
+								templist.Add(new XY(checkingTiles[k].X, checkingTiles[k].Y));
 							}
-							checkHorizontal.Add(templist2);
+							columnruns.Add(templist);
 							countcheck.Add(f);
 						}
 						checkingTiles.Clear();
 					}
 					checkingTiles.Add(new XY(f, j));
-					jwType7 = tile3;
+					lasttype = tiletype;
 					// Runs are copied into new lists because checkingTiles is cleared and reused.
 					if (f == GridWidth - 1 && j == GridHeight - 1 && checkingTiles.Count >= 3)
 					{
-						List<XY> templist3 = new List<XY>();
+						List<XY> templist = new List<XY>();
 						for (int i = 0; i < checkingTiles.Count; i++)
 						{
-							templist3.Add(new XY(checkingTiles[i].X, checkingTiles[i].Y));
+							templist.Add(new XY(checkingTiles[i].X, checkingTiles[i].Y));
 						}
-						checkHorizontal.Add(templist3);
+						columnruns.Add(templist);
 						countcheck.Add(f);
 					}
 				}
 			}
 			checkingTiles.Clear();
-			// Same scan along each row, left to right. The results go to listVertical.
+			// Same scan along each row, left to right. The results go to rowruns.
 			for (int j = 0; j < GridHeight; j++)
 			{
-				int tile2 = -1;
-				int jwType6 = -1;
+				int tiletype = -1;
+				int lasttype = -1;
 				if (checkingTiles.Count >= 3)
 				{
-					List<XY> templist4 = new List<XY>();
+					List<XY> templist = new List<XY>();
 					for (int m = 0; m < checkingTiles.Count; m++)
 					{
-						templist4.Add(new XY(checkingTiles[m].X, checkingTiles[m].Y));
+						templist.Add(new XY(checkingTiles[m].X, checkingTiles[m].Y));
 					}
-					listVertical.Add(templist4);
+					rowruns.Add(templist);
 				}
 				checkingTiles.Clear();
 				int l;
@@ -2397,35 +2397,35 @@ public class GridManager : MonoBehaviour
 				{
 					if (MapJewelBlock[l, j] >= 0)
 					{
-						tile2 = MapJewelBlock[l, j];
+						tiletype = MapJewelBlock[l, j];
 					}
 					else
 					{
-						tile2 = Grid[l, j].TileType;
+						tiletype = Grid[l, j].TileType;
 					}
-					if (tile2 != jwType6 || (MapLevel[l, j] != 1 && JewelBlockObject[l, j] == null) || tile2 == -1)
+					if (tiletype != lasttype || (MapLevel[l, j] != 1 && JewelBlockObject[l, j] == null) || tiletype == -1)
 					{
 						if (checkingTiles.Count >= 3)
 						{
-							List<XY> templist5 = new List<XY>();
+							List<XY> templist = new List<XY>();
 							for (int k = 0; k < checkingTiles.Count; k++)
 							{
-								templist5.Add(new XY(checkingTiles[k].X, checkingTiles[k].Y));
+								templist.Add(new XY(checkingTiles[k].X, checkingTiles[k].Y));
 							}
-							listVertical.Add(templist5);
+							rowruns.Add(templist);
 						}
 						checkingTiles.Clear();
 					}
 					checkingTiles.Add(new XY(l, j));
-					jwType6 = tile2;
+					lasttype = tiletype;
 					if (l == GridWidth - 1 && j == GridHeight - 1 && checkingTiles.Count >= 3)
 					{
-						List<XY> templist6 = new List<XY>();
+						List<XY> templist = new List<XY>();
 						for (int i = 0; i < checkingTiles.Count; i++)
 						{
-							templist6.Add(new XY(checkingTiles[i].X, checkingTiles[i].Y));
+							templist.Add(new XY(checkingTiles[i].X, checkingTiles[i].Y));
 						}
-						listVertical.Add(templist6);
+						rowruns.Add(templist);
 					}
 				}
 			}
@@ -2438,67 +2438,67 @@ public class GridManager : MonoBehaviour
 				tilecreatecount[h] = 0;
 				tilecreatecount2[h] = 0;
 			}
-			for (int g = 0; g < checkHorizontal.Count; g++)
+			for (int g = 0; g < columnruns.Count; g++)
 			{
-				tilesToDestroy.AddRange(checkHorizontal[g]);
+				tilesToDestroy.AddRange(columnruns[g]);
 			}
-			for (int e = 0; e < listVertical.Count; e++)
+			for (int e = 0; e < rowruns.Count; e++)
 			{
-				tilesToDestroy.AddRange(listVertical[e]);
+				tilesToDestroy.AddRange(rowruns[e]);
 			}
 			// Where a row run and a column run share a cell, the crossing gets an explosive if
 			// both runs have at most 4 cells. It gets a colour special if either run has 5 or
 			// more. Both runs are then marked so they create no line special.
-			foreach (List<XY> item8 in listVertical)
+			foreach (List<XY> row in rowruns)
 			{
-				for (int g = 0; g < item8.Count; g++)
+				for (int g = 0; g < row.Count; g++)
 				{
-					foreach (List<XY> item9 in checkHorizontal)
+					foreach (List<XY> column in columnruns)
 					{
-						for (int k = 0; k < item9.Count; k++)
+						for (int k = 0; k < column.Count; k++)
 						{
-							if (item8[g].X != item9[k].X || item8[g].Y != item9[k].Y)
+							if (row[g].X != column[k].X || row[g].Y != column[k].Y)
 							{
 								continue;
 							}
-							if (item8.Count <= 4 && item9.Count <= 4 && Grid[item9[k].X, item9[k].Y].TileType >= 0)
+							if (row.Count <= 4 && column.Count <= 4 && Grid[column[k].X, column[k].Y].TileType >= 0)
 							{
-								GameObject newTileexplosio2 = SimplePool.Spawn(TilePrefabs[Grid[item9[k].X, item9[k].Y].TileType], Grid[item9[k].X, item9[k].Y].GO.transform.position, Quaternion.identity);
-								newTileexplosio2.GetComponentInChildren<Renderer>().enabled = false;
-								TileControl tileControl22 = newTileexplosio2.GetComponent<TileControl>();
-								tileControl22.GridManager = this;
-								tileControl22.MyXY = new XY(item9[k].X, item9[k].Y);
-								newTileexplosio2.GetComponentInChildren<SpriteRenderer>().sprite = tileControl22._explosive;
-								Tile item = new Tile(Grid[item9[k].X, item9[k].Y].TileType, newTileexplosio2, tileControl22, Special.Explosive, blowup: true);
-								posSpecialCreated.Add(new XY(item9[k].X, item9[k].Y));
-								tileSpecialCreated.Add(item);
-								tilecreatecount[checkHorizontal.IndexOf(item9)] = 1;
-								tilecreatecount2[listVertical.IndexOf(item8)] = 1;
+								GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[k].X, column[k].Y].TileType], Grid[column[k].X, column[k].Y].GO.transform.position, Quaternion.identity);
+								newTile.GetComponentInChildren<Renderer>().enabled = false;
+								TileControl tileControl = newTile.GetComponent<TileControl>();
+								tileControl.GridManager = this;
+								tileControl.MyXY = new XY(column[k].X, column[k].Y);
+								newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._explosive;
+								Tile newTileSpecial = new Tile(Grid[column[k].X, column[k].Y].TileType, newTile, tileControl, Special.Explosive, blowup: true);
+								posSpecialCreated.Add(new XY(column[k].X, column[k].Y));
+								tileSpecialCreated.Add(newTileSpecial);
+								tilecreatecount[columnruns.IndexOf(column)] = 1;
+								tilecreatecount2[rowruns.IndexOf(row)] = 1;
 							}
-							if ((item8.Count >= 5 || item9.Count >= 5) && Grid[item9[k].X, item9[k].Y].TileType >= 0)
+							if ((row.Count >= 5 || column.Count >= 5) && Grid[column[k].X, column[k].Y].TileType >= 0)
 							{
-								GameObject newTileColor2 = SimplePool.Spawn(TilePrefabs[Grid[item9[k].X, item9[k].Y].TileType], Grid[item9[k].X, item9[k].Y].GO.transform.position, Quaternion.identity);
-								newTileColor2.GetComponentInChildren<Renderer>().enabled = false;
-								TileControl tileControlColor2 = newTileColor2.GetComponent<TileControl>();
-								tileControlColor2.GridManager = this;
-								tileControlColor2.MyXY = new XY(item9[k].X, item9[k].Y);
-								newTileColor2.GetComponentInChildren<SpriteRenderer>().sprite = tileControlColor2._color;
-								Tile itemColor = new Tile(10, newTileColor2, tileControlColor2, Special.Color, blowup: true);
-								posSpecialCreated.Add(new XY(item9[k].X, item9[k].Y));
-								tileSpecialCreated.Add(itemColor);
-								tilecreatecount[checkHorizontal.IndexOf(item9)] = 1;
-								tilecreatecount2[listVertical.IndexOf(item8)] = 1;
+								GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[k].X, column[k].Y].TileType], Grid[column[k].X, column[k].Y].GO.transform.position, Quaternion.identity);
+								newTile.GetComponentInChildren<Renderer>().enabled = false;
+								TileControl tileControl = newTile.GetComponent<TileControl>();
+								tileControl.GridManager = this;
+								tileControl.MyXY = new XY(column[k].X, column[k].Y);
+								newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+								Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+								posSpecialCreated.Add(new XY(column[k].X, column[k].Y));
+								tileSpecialCreated.Add(newTileSpecial);
+								tilecreatecount[columnruns.IndexOf(column)] = 1;
+								tilecreatecount2[rowruns.IndexOf(row)] = 1;
 							}
 						}
 					}
 				}
 			}
-			// Row runs (listVertical) of 4 create a Vertical special, and column runs
-			// (checkHorizontal) of 4 create a Horizontal one. Runs of 5 or more create a colour
+			// Row runs (rowruns) of 4 create a Vertical special, and column runs
+			// (columnruns) of 4 create a Horizontal one. Runs of 5 or more create a colour
 			// special. A run of 3 creates nothing.
-			foreach (List<XY> item12 in listVertical)
+			foreach (List<XY> row in rowruns)
 			{
-				if (tilecreatecount2[listVertical.IndexOf(item12)] != 0)
+				if (tilecreatecount2[rowruns.IndexOf(row)] != 0)
 				{
 					continue;
 				}
@@ -2507,13 +2507,13 @@ public class GridManager : MonoBehaviour
 				if (PlayerInput.is_selected)
 				{
 					bool IsFindDiamond4 = false;
-					for (int d = 0; d < item12.Count; d++)
+					for (int d = 0; d < row.Count; d++)
 					{
-						if (item12[d].X == PlayerInput.selected_xy.X && item12[d].Y == PlayerInput.selected_xy.Y)
+						if (row[d].X == PlayerInput.selected_xy.X && row[d].Y == PlayerInput.selected_xy.Y)
 						{
 							IsFindDiamond4 = true;
 						}
-						if (item12[d].X == PlayerInput.hit_xy.X && item12[d].Y == PlayerInput.hit_xy.Y)
+						if (row[d].X == PlayerInput.hit_xy.X && row[d].Y == PlayerInput.hit_xy.Y)
 						{
 							IsFindDiamond4 = true;
 						}
@@ -2521,29 +2521,29 @@ public class GridManager : MonoBehaviour
 						{
 							continue;
 						}
-						if (item12.Count == 4)
+						if (row.Count == 4)
 						{
-							GameObject newTileVertical12 = SimplePool.Spawn(TilePrefabs[Grid[item12[d].X, item12[d].Y].TileType], Grid[item12[d].X, item12[d].Y].GO.transform.position, Quaternion.identity);
-							newTileVertical12.GetComponentInChildren<Renderer>().enabled = false;
-							TileControl tileControl17 = newTileVertical12.GetComponent<TileControl>();
-							tileControl17.GridManager = this;
-							tileControl17.MyXY = new XY(item12[d].X, item12[d].Y);
-							newTileVertical12.GetComponentInChildren<SpriteRenderer>().sprite = tileControl17._vertical;
-							Tile newTileSpecial12 = new Tile(Grid[item12[d].X, item12[d].Y].TileType, newTileVertical12, tileControl17, Special.Vertical, blowup: true);
-							posSpecialCreated.Add(new XY(item12[d].X, item12[d].Y));
-							tileSpecialCreated.Add(newTileSpecial12);
+							GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[row[d].X, row[d].Y].TileType], Grid[row[d].X, row[d].Y].GO.transform.position, Quaternion.identity);
+							newTile.GetComponentInChildren<Renderer>().enabled = false;
+							TileControl tileControl = newTile.GetComponent<TileControl>();
+							tileControl.GridManager = this;
+							tileControl.MyXY = new XY(row[d].X, row[d].Y);
+							newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._vertical;
+							Tile newTileSpecial = new Tile(Grid[row[d].X, row[d].Y].TileType, newTile, tileControl, Special.Vertical, blowup: true);
+							posSpecialCreated.Add(new XY(row[d].X, row[d].Y));
+							tileSpecialCreated.Add(newTileSpecial);
 						}
-						else if (item12.Count >= 5)
+						else if (row.Count >= 5)
 						{
-							GameObject newTileVertical13 = SimplePool.Spawn(TilePrefabs[Grid[item12[d].X, item12[d].Y].TileType], Grid[item12[d].X, item12[d].Y].GO.transform.position, Quaternion.identity);
-							newTileVertical13.GetComponentInChildren<Renderer>().enabled = false;
-							TileControl tileControl18 = newTileVertical13.GetComponent<TileControl>();
-							tileControl18.GridManager = this;
-							tileControl18.MyXY = new XY(item12[d].X, item12[d].Y);
-							newTileVertical13.GetComponentInChildren<SpriteRenderer>().sprite = tileControl18._color;
-							Tile newTileSpecial13 = new Tile(10, newTileVertical13, tileControl18, Special.Color, blowup: true);
-							posSpecialCreated.Add(new XY(item12[d].X, item12[d].Y));
-							tileSpecialCreated.Add(newTileSpecial13);
+							GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[row[d].X, row[d].Y].TileType], Grid[row[d].X, row[d].Y].GO.transform.position, Quaternion.identity);
+							newTile.GetComponentInChildren<Renderer>().enabled = false;
+							TileControl tileControl = newTile.GetComponent<TileControl>();
+							tileControl.GridManager = this;
+							tileControl.MyXY = new XY(row[d].X, row[d].Y);
+							newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+							Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+							posSpecialCreated.Add(new XY(row[d].X, row[d].Y));
+							tileSpecialCreated.Add(newTileSpecial);
 						}
 						break;
 					}
@@ -2552,52 +2552,52 @@ public class GridManager : MonoBehaviour
 				// In cascades the cell is chosen at random, retrying until it holds a piece.
 				// Jewel-block cells count in runs but have no piece to replace, so they are
 				// skipped.
-				int randomtile = UnityEngine.Random.Range(0, item12.Count);
-				while (Grid[item12[randomtile].X, item12[randomtile].Y].TileType < 0)
+				int randomtile = UnityEngine.Random.Range(0, row.Count);
+				while (Grid[row[randomtile].X, row[randomtile].Y].TileType < 0)
 				{
-					randomtile = UnityEngine.Random.Range(0, item12.Count);
+					randomtile = UnityEngine.Random.Range(0, row.Count);
 				}
-				if (item12.Count == 4)
+				if (row.Count == 4)
 				{
-					GameObject newTileVertical14 = SimplePool.Spawn(TilePrefabs[Grid[item12[randomtile].X, item12[randomtile].Y].TileType], Grid[item12[randomtile].X, item12[randomtile].Y].GO.transform.position, Quaternion.identity);
-					newTileVertical14.GetComponentInChildren<Renderer>().enabled = false;
-					TileControl tileControl19 = newTileVertical14.GetComponent<TileControl>();
-					tileControl19.GridManager = this;
-					tileControl19.MyXY = new XY(item12[randomtile].X, item12[randomtile].Y);
-					newTileVertical14.GetComponentInChildren<SpriteRenderer>().sprite = tileControl19._vertical;
-					Tile newTileSpecial14 = new Tile(Grid[item12[randomtile].X, item12[randomtile].Y].TileType, newTileVertical14, tileControl19, Special.Vertical, blowup: true);
-					posSpecialCreated.Add(new XY(item12[randomtile].X, item12[randomtile].Y));
-					tileSpecialCreated.Add(newTileSpecial14);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[row[randomtile].X, row[randomtile].Y].TileType], Grid[row[randomtile].X, row[randomtile].Y].GO.transform.position, Quaternion.identity);
+					newTile.GetComponentInChildren<Renderer>().enabled = false;
+					TileControl tileControl = newTile.GetComponent<TileControl>();
+					tileControl.GridManager = this;
+					tileControl.MyXY = new XY(row[randomtile].X, row[randomtile].Y);
+					newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._vertical;
+					Tile newTileSpecial = new Tile(Grid[row[randomtile].X, row[randomtile].Y].TileType, newTile, tileControl, Special.Vertical, blowup: true);
+					posSpecialCreated.Add(new XY(row[randomtile].X, row[randomtile].Y));
+					tileSpecialCreated.Add(newTileSpecial);
 				}
-				else if (item12.Count >= 5)
+				else if (row.Count >= 5)
 				{
-					GameObject newTileVertical15 = SimplePool.Spawn(TilePrefabs[Grid[item12[randomtile].X, item12[randomtile].Y].TileType], Grid[item12[randomtile].X, item12[randomtile].Y].GO.transform.position, Quaternion.identity);
-					newTileVertical15.GetComponentInChildren<Renderer>().enabled = false;
-					TileControl tileControl20 = newTileVertical15.GetComponent<TileControl>();
-					tileControl20.GridManager = this;
-					tileControl20.MyXY = new XY(item12[randomtile].X, item12[randomtile].Y);
-					newTileVertical15.GetComponentInChildren<SpriteRenderer>().sprite = tileControl20._color;
-					Tile newTileSpecial15 = new Tile(10, newTileVertical15, tileControl20, Special.Color, blowup: true);
-					posSpecialCreated.Add(new XY(item12[randomtile].X, item12[randomtile].Y));
-					tileSpecialCreated.Add(newTileSpecial15);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[row[randomtile].X, row[randomtile].Y].TileType], Grid[row[randomtile].X, row[randomtile].Y].GO.transform.position, Quaternion.identity);
+					newTile.GetComponentInChildren<Renderer>().enabled = false;
+					TileControl tileControl = newTile.GetComponent<TileControl>();
+					tileControl.GridManager = this;
+					tileControl.MyXY = new XY(row[randomtile].X, row[randomtile].Y);
+					newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+					Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+					posSpecialCreated.Add(new XY(row[randomtile].X, row[randomtile].Y));
+					tileSpecialCreated.Add(newTileSpecial);
 				}
 			}
-			foreach (List<XY> item13 in checkHorizontal)
+			foreach (List<XY> column in columnruns)
 			{
-				if (tilecreatecount[checkHorizontal.IndexOf(item13)] != 0)
+				if (tilecreatecount[columnruns.IndexOf(column)] != 0)
 				{
 					continue;
 				}
 				if (PlayerInput.is_selected)
 				{
 					bool IsFindDiamond5 = false;
-					for (int c = 0; c < item13.Count; c++)
+					for (int c = 0; c < column.Count; c++)
 					{
-						if (item13[c].X == PlayerInput.selected_xy.X && item13[c].Y == PlayerInput.selected_xy.Y)
+						if (column[c].X == PlayerInput.selected_xy.X && column[c].Y == PlayerInput.selected_xy.Y)
 						{
 							IsFindDiamond5 = true;
 						}
-						if (item13[c].X == PlayerInput.hit_xy.X && item13[c].Y == PlayerInput.hit_xy.Y)
+						if (column[c].X == PlayerInput.hit_xy.X && column[c].Y == PlayerInput.hit_xy.Y)
 						{
 							IsFindDiamond5 = true;
 						}
@@ -2605,62 +2605,62 @@ public class GridManager : MonoBehaviour
 						{
 							continue;
 						}
-						if (item13.Count == 4)
+						if (column.Count == 4)
 						{
-							GameObject newTileVertical16 = SimplePool.Spawn(TilePrefabs[Grid[item13[c].X, item13[c].Y].TileType], Grid[item13[c].X, item13[c].Y].GO.transform.position, Quaternion.identity);
-							newTileVertical16.GetComponentInChildren<Renderer>().enabled = false;
-							TileControl tileControl21 = newTileVertical16.GetComponent<TileControl>();
-							tileControl21.GridManager = this;
-							tileControl21.MyXY = new XY(item13[c].X, item13[c].Y);
-							newTileVertical16.GetComponentInChildren<SpriteRenderer>().sprite = tileControl21._horizontal;
-							Tile newTileSpecial16 = new Tile(Grid[item13[c].X, item13[c].Y].TileType, newTileVertical16, tileControl21, Special.Horizontal, blowup: true);
-							posSpecialCreated.Add(new XY(item13[c].X, item13[c].Y));
-							tileSpecialCreated.Add(newTileSpecial16);
+							GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[c].X, column[c].Y].TileType], Grid[column[c].X, column[c].Y].GO.transform.position, Quaternion.identity);
+							newTile.GetComponentInChildren<Renderer>().enabled = false;
+							TileControl tileControl = newTile.GetComponent<TileControl>();
+							tileControl.GridManager = this;
+							tileControl.MyXY = new XY(column[c].X, column[c].Y);
+							newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._horizontal;
+							Tile newTileSpecial = new Tile(Grid[column[c].X, column[c].Y].TileType, newTile, tileControl, Special.Horizontal, blowup: true);
+							posSpecialCreated.Add(new XY(column[c].X, column[c].Y));
+							tileSpecialCreated.Add(newTileSpecial);
 						}
-						else if (item13.Count >= 5)
+						else if (column.Count >= 5)
 						{
-							GameObject newTileVertical17 = SimplePool.Spawn(TilePrefabs[Grid[item13[c].X, item13[c].Y].TileType], Grid[item13[c].X, item13[c].Y].GO.transform.position, Quaternion.identity);
-							newTileVertical17.GetComponentInChildren<Renderer>().enabled = false;
-							TileControl tileControl22 = newTileVertical17.GetComponent<TileControl>();
-							tileControl22.GridManager = this;
-							tileControl22.MyXY = new XY(item13[c].X, item13[c].Y);
-							newTileVertical17.GetComponentInChildren<SpriteRenderer>().sprite = tileControl22._color;
-							Tile newTileSpecial17 = new Tile(10, newTileVertical17, tileControl22, Special.Color, blowup: true);
-							posSpecialCreated.Add(new XY(item13[c].X, item13[c].Y));
-							tileSpecialCreated.Add(newTileSpecial17);
+							GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[c].X, column[c].Y].TileType], Grid[column[c].X, column[c].Y].GO.transform.position, Quaternion.identity);
+							newTile.GetComponentInChildren<Renderer>().enabled = false;
+							TileControl tileControl = newTile.GetComponent<TileControl>();
+							tileControl.GridManager = this;
+							tileControl.MyXY = new XY(column[c].X, column[c].Y);
+							newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+							Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+							posSpecialCreated.Add(new XY(column[c].X, column[c].Y));
+							tileSpecialCreated.Add(newTileSpecial);
 						}
 						break;
 					}
 					continue;
 				}
-				int randomtile2 = UnityEngine.Random.Range(0, item13.Count);
-				while (Grid[item13[randomtile2].X, item13[randomtile2].Y].TileType < 0)
+				int randomtile2 = UnityEngine.Random.Range(0, column.Count);
+				while (Grid[column[randomtile2].X, column[randomtile2].Y].TileType < 0)
 				{
-					randomtile2 = UnityEngine.Random.Range(0, item13.Count);
+					randomtile2 = UnityEngine.Random.Range(0, column.Count);
 				}
-				if (item13.Count == 4)
+				if (column.Count == 4)
 				{
-					GameObject newTileVertical18 = SimplePool.Spawn(TilePrefabs[Grid[item13[randomtile2].X, item13[randomtile2].Y].TileType], Grid[item13[randomtile2].X, item13[randomtile2].Y].GO.transform.position, Quaternion.identity);
-					newTileVertical18.GetComponentInChildren<Renderer>().enabled = false;
-					TileControl tileControl23 = newTileVertical18.GetComponent<TileControl>();
-					tileControl23.GridManager = this;
-					tileControl23.MyXY = new XY(item13[randomtile2].X, item13[randomtile2].Y);
-					newTileVertical18.GetComponentInChildren<SpriteRenderer>().sprite = tileControl23._horizontal;
-					Tile newTileSpecial18 = new Tile(Grid[item13[randomtile2].X, item13[randomtile2].Y].TileType, newTileVertical18, tileControl23, Special.Horizontal, blowup: true);
-					posSpecialCreated.Add(new XY(item13[randomtile2].X, item13[randomtile2].Y));
-					tileSpecialCreated.Add(newTileSpecial18);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[randomtile2].X, column[randomtile2].Y].TileType], Grid[column[randomtile2].X, column[randomtile2].Y].GO.transform.position, Quaternion.identity);
+					newTile.GetComponentInChildren<Renderer>().enabled = false;
+					TileControl tileControl = newTile.GetComponent<TileControl>();
+					tileControl.GridManager = this;
+					tileControl.MyXY = new XY(column[randomtile2].X, column[randomtile2].Y);
+					newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._horizontal;
+					Tile newTileSpecial = new Tile(Grid[column[randomtile2].X, column[randomtile2].Y].TileType, newTile, tileControl, Special.Horizontal, blowup: true);
+					posSpecialCreated.Add(new XY(column[randomtile2].X, column[randomtile2].Y));
+					tileSpecialCreated.Add(newTileSpecial);
 				}
-				else if (item13.Count >= 5)
+				else if (column.Count >= 5)
 				{
-					GameObject newTileVertical19 = SimplePool.Spawn(TilePrefabs[Grid[item13[randomtile2].X, item13[randomtile2].Y].TileType], Grid[item13[randomtile2].X, item13[randomtile2].Y].GO.transform.position, Quaternion.identity);
-					newTileVertical19.GetComponentInChildren<Renderer>().enabled = false;
-					TileControl tileControl24 = newTileVertical19.GetComponent<TileControl>();
-					tileControl24.GridManager = this;
-					tileControl24.MyXY = new XY(item13[randomtile2].X, item13[randomtile2].Y);
-					newTileVertical19.GetComponentInChildren<SpriteRenderer>().sprite = tileControl24._color;
-					Tile newTileSpecial19 = new Tile(10, newTileVertical19, tileControl24, Special.Color, blowup: true);
-					posSpecialCreated.Add(new XY(item13[randomtile2].X, item13[randomtile2].Y));
-					tileSpecialCreated.Add(newTileSpecial19);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[randomtile2].X, column[randomtile2].Y].TileType], Grid[column[randomtile2].X, column[randomtile2].Y].GO.transform.position, Quaternion.identity);
+					newTile.GetComponentInChildren<Renderer>().enabled = false;
+					TileControl tileControl = newTile.GetComponent<TileControl>();
+					tileControl.GridManager = this;
+					tileControl.MyXY = new XY(column[randomtile2].X, column[randomtile2].Y);
+					newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
+					Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
+					posSpecialCreated.Add(new XY(column[randomtile2].X, column[randomtile2].Y));
+					tileSpecialCreated.Add(newTileSpecial);
 				}
 			}
 		}
@@ -2837,8 +2837,8 @@ public class GridManager : MonoBehaviour
 					continue;
 				}
 				delay = 2;
-				GameObject newTileVertical3 = SimplePool.Spawn(Effect[0], Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].GO.transform.position, Quaternion.identity);
-				SetColorEffect(newTileVertical3, Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].TileType, 1);
+				GameObject effect = SimplePool.Spawn(Effect[0], Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].GO.transform.position, Quaternion.identity);
+				SetColorEffect(effect, Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].TileType, 1);
 				for (int l2 = 0; l2 < GridHeight; l2++)
 				{
 					if (l2 == tilesToDestroy[k].Y)
@@ -2871,8 +2871,8 @@ public class GridManager : MonoBehaviour
 					continue;
 				}
 				delay = 2;
-				GameObject newTileVertical = SimplePool.Spawn(Effect[1], Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].GO.transform.position, Quaternion.identity);
-				SetColorEffect(newTileVertical, Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].TileType, 1);
+				GameObject effect = SimplePool.Spawn(Effect[1], Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].GO.transform.position, Quaternion.identity);
+				SetColorEffect(effect, Grid[tilesToDestroy[k].X, tilesToDestroy[k].Y].TileType, 1);
 				for (int l2 = 0; l2 < GridWidth; l2++)
 				{
 					if (l2 == tilesToDestroy[k].X)
@@ -3025,8 +3025,8 @@ public class GridManager : MonoBehaviour
 			if (Grid[item.X, item.Y].special == Special.Vertical)
 			{
 				delay = 2;
-				GameObject newTileVertical = SimplePool.Spawn(Effect[0], Grid[item.X, item.Y].GO.transform.position, Quaternion.identity);
-				SetColorEffect(newTileVertical, Grid[item.X, item.Y].TileType, 1);
+				GameObject effect = SimplePool.Spawn(Effect[0], Grid[item.X, item.Y].GO.transform.position, Quaternion.identity);
+				SetColorEffect(effect, Grid[item.X, item.Y].TileType, 1);
 				for (int k = 0; k < GridHeight; k++)
 				{
 					// A line special scores plain pieces and pieces with the same orientation
@@ -3049,8 +3049,8 @@ public class GridManager : MonoBehaviour
 			else if (Grid[item.X, item.Y].special == Special.Horizontal)
 			{
 				delay = 2;
-				GameObject newTileVertical = SimplePool.Spawn(Effect[1], Grid[item.X, item.Y].GO.transform.position, Quaternion.identity);
-				SetColorEffect(newTileVertical, Grid[item.X, item.Y].TileType, 1);
+				GameObject effect = SimplePool.Spawn(Effect[1], Grid[item.X, item.Y].GO.transform.position, Quaternion.identity);
+				SetColorEffect(effect, Grid[item.X, item.Y].TileType, 1);
 				for (int k2 = 0; k2 < GridWidth; k2++)
 				{
 					if (Grid[k2, item.Y].special == Special.None || Grid[k2, item.Y].special == Special.Horizontal)
@@ -4105,8 +4105,8 @@ public class GridManager : MonoBehaviour
 		{
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Horizontal;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._horizontal;
-			GameObject newTileVertical4 = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical4, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+			GameObject effect = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 			for (int j = 0; j < GridHeight; j++)
 			{
 				tilesToDestroy.Add(new XY(checkingTiles[i].X, j));
@@ -4120,8 +4120,8 @@ public class GridManager : MonoBehaviour
 		{
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Horizontal;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._horizontal;
-			GameObject newTileVertical2 = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical2, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+			GameObject effect = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 			for (int k = 0; k < GridWidth; k++)
 			{
 				tilesToDestroy.Add(new XY(k, checkingTiles[i].Y));
@@ -4176,8 +4176,8 @@ public class GridManager : MonoBehaviour
 			{
 				Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Vertical;
 				Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._vertical;
-				GameObject newTileVertical4 = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-				SetColorEffect(newTileVertical4, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+				GameObject effect = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+				SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 				for (int k = 0; k < GridHeight; k++)
 				{
 					tilesToDestroy.Add(new XY(checkingTiles[i].X, k));
@@ -4192,8 +4192,8 @@ public class GridManager : MonoBehaviour
 		{
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Vertical;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._vertical;
-			GameObject newTileVertical3 = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical3, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+			GameObject effect = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 			for (int l = 0; l < GridWidth; l++)
 			{
 				tilesToDestroy.Add(new XY(l, checkingTiles[i].Y));
@@ -4248,8 +4248,8 @@ public class GridManager : MonoBehaviour
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Color;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].TileType = 10;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._color;
-			GameObject newTileVertical4 = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical4, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+			GameObject effect = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 			for (int j = 0; j < GridHeight; j++)
 			{
 				tilesToDestroy.Add(new XY(checkingTiles[i].X, j));
@@ -4264,8 +4264,8 @@ public class GridManager : MonoBehaviour
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Color;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].TileType = 10;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._color;
-			GameObject newTileVertical3 = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical3, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+			GameObject effect = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 			for (int k = 0; k < GridWidth; k++)
 			{
 				tilesToDestroy.Add(new XY(k, checkingTiles[i].Y));
@@ -4319,8 +4319,8 @@ public class GridManager : MonoBehaviour
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._explosive;
 			if (Grid[checkingTiles[i].X, checkingTiles[i].Y].pre_blow_up)
 			{
-				GameObject newTileVertical4 = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-				SetColorEffect(newTileVertical4, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+				GameObject effect = SimplePool.Spawn(Effect[0], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+				SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 				for (int k = 0; k < GridHeight; k++)
 				{
 					tilesToDestroy.Add(new XY(checkingTiles[i].X, k));
@@ -4335,8 +4335,8 @@ public class GridManager : MonoBehaviour
 		{
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].special = Special.Explosive;
 			Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[checkingTiles[i].X, checkingTiles[i].Y].TileControl._explosive;
-			GameObject newTileVertical3 = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
-			SetColorEffect(newTileVertical3, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
+			GameObject effect = SimplePool.Spawn(Effect[1], Grid[checkingTiles[i].X, checkingTiles[i].Y].GO.transform.position, Quaternion.identity);
+			SetColorEffect(effect, Grid[tilesToDestroy[i].X, tilesToDestroy[i].Y].TileType, 1);
 			for (int l = 0; l < GridWidth; l++)
 			{
 				tilesToDestroy.Add(new XY(l, checkingTiles[i].Y));
