@@ -1864,18 +1864,18 @@ public class GridManager : MonoBehaviour
 			}
 			if (PlayerInput.is_selected)
 			{
-				bool IsFindDiamond6 = false;
+				bool IsFindDiamond = false;
 				for (int d = 0; d < row.Count; d++)
 				{
 					if (row[d].X == PlayerInput.selected_xy.X && row[d].Y == PlayerInput.selected_xy.Y)
 					{
-						IsFindDiamond6 = true;
+						IsFindDiamond = true;
 					}
 					if (row[d].X == PlayerInput.hit_xy.X && row[d].Y == PlayerInput.hit_xy.Y)
 					{
-						IsFindDiamond6 = true;
+						IsFindDiamond = true;
 					}
-					if (!IsFindDiamond6)
+					if (!IsFindDiamond)
 					{
 						continue;
 					}
@@ -1941,18 +1941,18 @@ public class GridManager : MonoBehaviour
 			}
 			if (PlayerInput.is_selected)
 			{
-				bool IsFindDiamond7 = false;
+				bool IsFindDiamond = false;
 				for (int c = 0; c < column.Count; c++)
 				{
 					if (column[c].X == PlayerInput.selected_xy.X && column[c].Y == PlayerInput.selected_xy.Y)
 					{
-						IsFindDiamond7 = true;
+						IsFindDiamond = true;
 					}
 					if (column[c].X == PlayerInput.hit_xy.X && column[c].Y == PlayerInput.hit_xy.Y)
 					{
-						IsFindDiamond7 = true;
+						IsFindDiamond = true;
 					}
-					if (!IsFindDiamond7)
+					if (!IsFindDiamond)
 					{
 						continue;
 					}
@@ -2144,9 +2144,9 @@ public class GridManager : MonoBehaviour
 		}
 		else if (PlayerInput.is_switchcolor_VH)
 		{
-			int tempx2 = 0;
-			int tempy2 = 0;
-			int TileType_temp2 = Grid[PlayerInput.switch_special.X, PlayerInput.switch_special.Y].TileType;
+			int tempx = 0;
+			int tempy = 0;
+			int TileType_temp = Grid[PlayerInput.switch_special.X, PlayerInput.switch_special.Y].TileType;
 			for (int x = 0; x < GridWidth; x++)
 			{
 				for (int i = 0; i < GridHeight; i++)
@@ -2154,10 +2154,10 @@ public class GridManager : MonoBehaviour
 					// Every piece of the swapped type except the colour special itself becomes a
 					// random line special and is queued. Jewel blocks of that type take one hit
 					// instead, since they are not pieces in Grid.
-					if (Grid[x, i].TileType == TileType_temp2 && (x != PlayerInput.colorx || i != PlayerInput.colory))
+					if (Grid[x, i].TileType == TileType_temp && (x != PlayerInput.colorx || i != PlayerInput.colory))
 					{
-						tempx2 = x;
-						tempy2 = i;
+						tempx = x;
+						tempy = i;
 						if (UnityEngine.Random.Range(0, 2) == 0)
 						{
 							Grid[x, i].special = Special.Vertical;
@@ -2173,10 +2173,10 @@ public class GridManager : MonoBehaviour
 						GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_special.X - Fixcenter_x, PlayerInput.switch_special.Y - Fixcenter_y, 0f), Quaternion.identity);
 						flashcreate.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, i - Fixcenter_y, 0f);
 						flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
-						SetColorTrailFlash(flashcreate, TileType_temp2);
+						SetColorTrailFlash(flashcreate, TileType_temp);
 						yield return new WaitForSeconds(0.05f);
 					}
-					if (MapJewelBlock[x, i] == TileType_temp2)
+					if (MapJewelBlock[x, i] == TileType_temp)
 					{
 						JewelBlockObject[x, i].GetComponent<JewelBlock>().Hit++;
 					}
@@ -2187,16 +2187,16 @@ public class GridManager : MonoBehaviour
 				tilesToDestroy.Add(new XY(PlayerInput.colorx, PlayerInput.colory));
 				Grid[PlayerInput.colorx, PlayerInput.colory].special = Special.Horizontal;
 				Grid[PlayerInput.colorx, PlayerInput.colory].pre_blow_up = true;
-				// The sprite is borrowed from the last converted piece (tempx2, tempy2). If no
+				// The sprite is borrowed from the last converted piece (tempx, tempy). If no
 				// piece matched, these stay (0, 0).
-				Grid[PlayerInput.colorx, PlayerInput.colory].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[tempx2, tempy2].TileControl._horizontal;
+				Grid[PlayerInput.colorx, PlayerInput.colory].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[tempx, tempy].TileControl._horizontal;
 			}
 			else
 			{
 				tilesToDestroy.Add(new XY(PlayerInput.colorx, PlayerInput.colory));
 				Grid[PlayerInput.colorx, PlayerInput.colory].special = Special.Vertical;
 				Grid[PlayerInput.colorx, PlayerInput.colory].pre_blow_up = true;
-				Grid[PlayerInput.colorx, PlayerInput.colory].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[tempx2, tempy2].TileControl._vertical;
+				Grid[PlayerInput.colorx, PlayerInput.colory].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[tempx, tempy].TileControl._vertical;
 			}
 			PlayerInput.is_switchcolor_VH = false;
 			if (!ButtonClick.offsound)
@@ -2249,17 +2249,17 @@ public class GridManager : MonoBehaviour
 		}
 		else if (PlayerInput.is_switchcolor_E)
 		{
-			int tempx3 = 0;
-			int tempy3 = 0;
-			int TileType_temp3 = Grid[PlayerInput.switch_color1.X, PlayerInput.switch_color1.Y].TileType;
+			int tempx = 0;
+			int tempy = 0;
+			int TileType_temp = Grid[PlayerInput.switch_color1.X, PlayerInput.switch_color1.Y].TileType;
 			for (int j = GridHeight - 1; j >= 0; j--)
 			{
 				for (int x = 0; x < GridWidth; x++)
 				{
-					if (Grid[x, j].TileType == TileType_temp3 && (x != PlayerInput.colorx || j != PlayerInput.colory))
+					if (Grid[x, j].TileType == TileType_temp && (x != PlayerInput.colorx || j != PlayerInput.colory))
 					{
-						tempx3 = x;
-						tempy3 = j;
+						tempx = x;
+						tempy = j;
 						Grid[x, j].special = Special.Explosive;
 						StartCoroutine(SetSpriteFruit(Grid[x, j], Special.Explosive));
 						Grid[x, j].pre_blow_up = true;
@@ -2267,10 +2267,10 @@ public class GridManager : MonoBehaviour
 						GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.switch_color2.X - Fixcenter_x, PlayerInput.switch_color2.Y - Fixcenter_y, 0f), Quaternion.identity);
 						flashcreate.GetComponent<TrailFlash>().destination = new Vector3(x - Fixcenter_x, j - Fixcenter_y, 0f);
 						flashcreate.GetComponent<TrailFlash>().timefly = 0.3f;
-						SetColorTrailFlash(flashcreate, TileType_temp3);
+						SetColorTrailFlash(flashcreate, TileType_temp);
 						yield return new WaitForSeconds(0.05f);
 					}
-					if (MapJewelBlock[x, j] == TileType_temp3)
+					if (MapJewelBlock[x, j] == TileType_temp)
 					{
 						JewelBlockObject[x, j].GetComponent<JewelBlock>().Hit++;
 					}
@@ -2279,7 +2279,7 @@ public class GridManager : MonoBehaviour
 			tilesToDestroy.Add(new XY(PlayerInput.colorx, PlayerInput.colory));
 			Grid[PlayerInput.colorx, PlayerInput.colory].special = Special.Explosive;
 			Grid[PlayerInput.colorx, PlayerInput.colory].pre_blow_up = true;
-			Grid[PlayerInput.colorx, PlayerInput.colory].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[tempx3, tempy3].TileControl._explosive;
+			Grid[PlayerInput.colorx, PlayerInput.colory].GO.GetComponentInChildren<SpriteRenderer>().sprite = Grid[tempx, tempy].TileControl._explosive;
 			PlayerInput.is_switchcolor_E = false;
 			if (!ButtonClick.offsound)
 			{
@@ -2506,18 +2506,18 @@ public class GridManager : MonoBehaviour
 				// in the run. If neither lies in it, nothing is created.
 				if (PlayerInput.is_selected)
 				{
-					bool IsFindDiamond4 = false;
+					bool IsFindDiamond = false;
 					for (int d = 0; d < row.Count; d++)
 					{
 						if (row[d].X == PlayerInput.selected_xy.X && row[d].Y == PlayerInput.selected_xy.Y)
 						{
-							IsFindDiamond4 = true;
+							IsFindDiamond = true;
 						}
 						if (row[d].X == PlayerInput.hit_xy.X && row[d].Y == PlayerInput.hit_xy.Y)
 						{
-							IsFindDiamond4 = true;
+							IsFindDiamond = true;
 						}
-						if (!IsFindDiamond4)
+						if (!IsFindDiamond)
 						{
 							continue;
 						}
@@ -2590,18 +2590,18 @@ public class GridManager : MonoBehaviour
 				}
 				if (PlayerInput.is_selected)
 				{
-					bool IsFindDiamond5 = false;
+					bool IsFindDiamond = false;
 					for (int c = 0; c < column.Count; c++)
 					{
 						if (column[c].X == PlayerInput.selected_xy.X && column[c].Y == PlayerInput.selected_xy.Y)
 						{
-							IsFindDiamond5 = true;
+							IsFindDiamond = true;
 						}
 						if (column[c].X == PlayerInput.hit_xy.X && column[c].Y == PlayerInput.hit_xy.Y)
 						{
-							IsFindDiamond5 = true;
+							IsFindDiamond = true;
 						}
-						if (!IsFindDiamond5)
+						if (!IsFindDiamond)
 						{
 							continue;
 						}
@@ -2633,33 +2633,33 @@ public class GridManager : MonoBehaviour
 					}
 					continue;
 				}
-				int randomtile2 = UnityEngine.Random.Range(0, column.Count);
-				while (Grid[column[randomtile2].X, column[randomtile2].Y].TileType < 0)
+				int randomtile = UnityEngine.Random.Range(0, column.Count);
+				while (Grid[column[randomtile].X, column[randomtile].Y].TileType < 0)
 				{
-					randomtile2 = UnityEngine.Random.Range(0, column.Count);
+					randomtile = UnityEngine.Random.Range(0, column.Count);
 				}
 				if (column.Count == 4)
 				{
-					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[randomtile2].X, column[randomtile2].Y].TileType], Grid[column[randomtile2].X, column[randomtile2].Y].GO.transform.position, Quaternion.identity);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[randomtile].X, column[randomtile].Y].TileType], Grid[column[randomtile].X, column[randomtile].Y].GO.transform.position, Quaternion.identity);
 					newTile.GetComponentInChildren<Renderer>().enabled = false;
 					TileControl tileControl = newTile.GetComponent<TileControl>();
 					tileControl.GridManager = this;
-					tileControl.MyXY = new XY(column[randomtile2].X, column[randomtile2].Y);
+					tileControl.MyXY = new XY(column[randomtile].X, column[randomtile].Y);
 					newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._horizontal;
-					Tile newTileSpecial = new Tile(Grid[column[randomtile2].X, column[randomtile2].Y].TileType, newTile, tileControl, Special.Horizontal, blowup: true);
-					posSpecialCreated.Add(new XY(column[randomtile2].X, column[randomtile2].Y));
+					Tile newTileSpecial = new Tile(Grid[column[randomtile].X, column[randomtile].Y].TileType, newTile, tileControl, Special.Horizontal, blowup: true);
+					posSpecialCreated.Add(new XY(column[randomtile].X, column[randomtile].Y));
 					tileSpecialCreated.Add(newTileSpecial);
 				}
 				else if (column.Count >= 5)
 				{
-					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[randomtile2].X, column[randomtile2].Y].TileType], Grid[column[randomtile2].X, column[randomtile2].Y].GO.transform.position, Quaternion.identity);
+					GameObject newTile = SimplePool.Spawn(TilePrefabs[Grid[column[randomtile].X, column[randomtile].Y].TileType], Grid[column[randomtile].X, column[randomtile].Y].GO.transform.position, Quaternion.identity);
 					newTile.GetComponentInChildren<Renderer>().enabled = false;
 					TileControl tileControl = newTile.GetComponent<TileControl>();
 					tileControl.GridManager = this;
-					tileControl.MyXY = new XY(column[randomtile2].X, column[randomtile2].Y);
+					tileControl.MyXY = new XY(column[randomtile].X, column[randomtile].Y);
 					newTile.GetComponentInChildren<SpriteRenderer>().sprite = tileControl._color;
 					Tile newTileSpecial = new Tile(10, newTile, tileControl, Special.Color, blowup: true);
-					posSpecialCreated.Add(new XY(column[randomtile2].X, column[randomtile2].Y));
+					posSpecialCreated.Add(new XY(column[randomtile].X, column[randomtile].Y));
 					tileSpecialCreated.Add(newTileSpecial);
 				}
 			}
