@@ -256,9 +256,9 @@ public class AdsMobManager : MonoBehaviour {
 	
 	public void ShowInterstitial()
 	{
-		AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.velretro.comfo.Vistati");
+		AndroidJavaClass jc = new AndroidJavaClass("com.velretro.comfo.Vistati");
 
-		UnityPlayer.CallStatic("newInter");
+		jc.CallStatic("newInter");
 	}
 	
 	private void FixedMultilScreenHome()

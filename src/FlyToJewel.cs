@@ -9,7 +9,7 @@ public class FlyToJewel : MonoBehaviour {
     float currenttime;
     Vector3 deltascale1;
     Vector3 deltascale2;
-    Sprite spite;
+    Sprite sprite;
 
 	// Use this for initialization
 	void Start () {
