@@ -788,7 +788,7 @@ public class GridManager : MonoBehaviour
 						// New pieces start above the board, one unit higher for each earlier spawn
 						// in this column (totaltilecreate). This keeps pieces spawned in the same
 						// column from overlapping.
-						GameObject newTileFruit = UnityEngine.Object.Instantiate(FruitPrefabs, new Vector2(i - Fixcenter_x, GridHeight - Fixcenter_y + totaltilecreate[i]), Quaternion.identity);
+						GameObject newTileFruit = Instantiate(FruitPrefabs, new Vector2(i - Fixcenter_x, GridHeight - Fixcenter_y + totaltilecreate[i]), Quaternion.identity);
 						newTileFruit.GetComponentInChildren<Renderer>().enabled = false;
 						TileControl tileControl = newTileFruit.GetComponent<TileControl>();
 						tileControl.GridManager = this;
@@ -1073,7 +1073,7 @@ public class GridManager : MonoBehaviour
 				{
 				case 11:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1082,7 +1082,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 12:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1091,7 +1091,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 13:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1100,7 +1100,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 14:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[3], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[3], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1109,7 +1109,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 15:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[4], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[4], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().levelmanager = _levelmanager;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(j2, k);
@@ -1118,21 +1118,21 @@ public class GridManager : MonoBehaviour
 				}
 				case 21:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = Instantiate(JellyPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[j2, k] = newjelly;
 					newjelly.GetComponent<JellyBreak>().levelmanager = _levelmanager;
 					break;
 				}
 				case 22:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = Instantiate(JellyPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[j2, k] = newjelly;
 					newjelly.GetComponent<JellyBreak>().levelmanager = _levelmanager;
 					break;
 				}
 				case 23:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = Instantiate(JellyPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[j2, k] = newjelly;
 					newjelly.GetComponent<JellyBreak>().levelmanager = _levelmanager;
 					break;
@@ -1142,7 +1142,7 @@ public class GridManager : MonoBehaviour
 					// A jewel block gets a random piece type and records it in MapJewelBlock.
 					// Match scans read it from there.
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel30 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel30 = Instantiate(JewelBlockNomalPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel30.GetComponent<JewelBlock>().grimanager = this;
 					newjewel30.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel30.GetComponent<JewelBlock>().myX = j2;
@@ -1155,7 +1155,7 @@ public class GridManager : MonoBehaviour
 				case 31:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel31 = UnityEngine.Object.Instantiate(JewelBlockNomalPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel31 = Instantiate(JewelBlockNomalPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel31.GetComponent<JewelBlock>().grimanager = this;
 					newjewel31.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel31.GetComponent<JewelBlock>().myX = j2;
@@ -1168,7 +1168,7 @@ public class GridManager : MonoBehaviour
 				case 35:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel35 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel35 = Instantiate(JewelBlockHozPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel35.GetComponent<JewelBlock>().grimanager = this;
 					newjewel35.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel35.GetComponent<JewelBlock>().myX = j2;
@@ -1181,7 +1181,7 @@ public class GridManager : MonoBehaviour
 				case 36:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel36 = UnityEngine.Object.Instantiate(JewelBlockHozPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel36 = Instantiate(JewelBlockHozPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel36.GetComponent<JewelBlock>().grimanager = this;
 					newjewel36.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel36.GetComponent<JewelBlock>().myX = j2;
@@ -1194,7 +1194,7 @@ public class GridManager : MonoBehaviour
 				case 40:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel40 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel40 = Instantiate(JewelBlockVerPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel40.GetComponent<JewelBlock>().grimanager = this;
 					newjewel40.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel40.GetComponent<JewelBlock>().myX = j2;
@@ -1207,7 +1207,7 @@ public class GridManager : MonoBehaviour
 				case 41:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel41 = UnityEngine.Object.Instantiate(JewelBlockVerPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel41 = Instantiate(JewelBlockVerPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel41.GetComponent<JewelBlock>().grimanager = this;
 					newjewel41.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel41.GetComponent<JewelBlock>().myX = j2;
@@ -1220,7 +1220,7 @@ public class GridManager : MonoBehaviour
 				case 45:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel45 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel45 = Instantiate(JewelBlockBomPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel45.GetComponent<JewelBlock>().grimanager = this;
 					newjewel45.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel45.GetComponent<JewelBlock>().myX = j2;
@@ -1233,7 +1233,7 @@ public class GridManager : MonoBehaviour
 				case 46:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newjewel46 = UnityEngine.Object.Instantiate(JewelBlockBomPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjewel46 = Instantiate(JewelBlockBomPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newjewel46.GetComponent<JewelBlock>().grimanager = this;
 					newjewel46.GetComponent<JewelBlock>().levelmanager = _levelmanager;
 					newjewel46.GetComponent<JewelBlock>().myX = j2;
@@ -1246,7 +1246,7 @@ public class GridManager : MonoBehaviour
 				case 51:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newboxjewel51 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newboxjewel51 = Instantiate(BoxJewelPrefabs[0], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel51.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel51.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel51.GetComponent<BoxJewels>().myX = j2;
@@ -1258,7 +1258,7 @@ public class GridManager : MonoBehaviour
 				case 52:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newboxjewel52 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newboxjewel52 = Instantiate(BoxJewelPrefabs[1], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel52.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel52.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel52.GetComponent<BoxJewels>().myX = j2;
@@ -1270,7 +1270,7 @@ public class GridManager : MonoBehaviour
 				case 53:
 				{
 					int jeweltype = UnityEngine.Random.Range(0, TilePrefabs.Length);
-					GameObject newboxjewel53 = UnityEngine.Object.Instantiate(BoxJewelPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newboxjewel53 = Instantiate(BoxJewelPrefabs[2], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					newboxjewel53.GetComponent<BoxJewels>().grimanager = this;
 					newboxjewel53.GetComponent<BoxJewels>().levelmanager = _levelmanager;
 					newboxjewel53.GetComponent<BoxJewels>().myX = j2;
@@ -1286,7 +1286,7 @@ public class GridManager : MonoBehaviour
 					// example, code 60 goes to group 4. Each cell takes the next prefab, indexed
 					// by how many pieces the group already has. A group must therefore not have
 					// more cells than its prefab array.
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle22prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle22prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata.puzzlegameobject = newpuzzlepart;
 					puzzledata.x = j2;
@@ -1302,7 +1302,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 58 || MapLevel[j2, k] == 59)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle22_2prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle22_2prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata2 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata2.puzzlegameobject = newpuzzlepart;
 					puzzledata2.x = j2;
@@ -1316,7 +1316,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 69 || MapLevel[j2, k] == 70)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle31prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle31prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata3 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata3.puzzlegameobject = newpuzzlepart;
 					puzzledata3.x = j2;
@@ -1330,7 +1330,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 71 || MapLevel[j2, k] == 72)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle14prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle14prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata4 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata4.puzzlegameobject = newpuzzlepart;
 					puzzledata4.x = j2;
@@ -1344,7 +1344,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] == 73 || MapLevel[j2, k] == 74)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle24prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle24prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata5 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata5.puzzlegameobject = newpuzzlepart;
 					puzzledata5.x = j2;
@@ -1358,7 +1358,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] >= 60 && MapLevel[j2, k] <= 62)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle23prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle23prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata6 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata6.puzzlegameobject = newpuzzlepart;
 					puzzledata6.x = j2;
@@ -1372,7 +1372,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] >= 63 && MapLevel[j2, k] <= 65)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle32prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle32prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata7 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata7.puzzlegameobject = newpuzzlepart;
 					puzzledata7.x = j2;
@@ -1386,7 +1386,7 @@ public class GridManager : MonoBehaviour
 				}
 				if (MapLevel[j2, k] >= 66 && MapLevel[j2, k] <= 68)
 				{
-					GameObject newpuzzlepart = UnityEngine.Object.Instantiate(Puzzle33prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newpuzzlepart = Instantiate(Puzzle33prefab[AllCollectionPuzzle[MapLevel[j2, k] - 56].Count], new Vector3(j2 - Fixcenter_x, k - Fixcenter_y, 0f), Quaternion.identity);
 					PuzzleData puzzledata8 = newpuzzlepart.GetComponent<PuzzleData>();
 					puzzledata8.puzzlegameobject = newpuzzlepart;
 					puzzledata8.x = j2;
@@ -1440,11 +1440,11 @@ public class GridManager : MonoBehaviour
 					Grid[i, j] = new Tile(-9);
 					if ((i + j) % 2 == 0)
 					{
-						UnityEngine.Object.Instantiate(tilewhiteprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
+						Instantiate(tilewhiteprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
 					}
 					else
 					{
-						UnityEngine.Object.Instantiate(tileblackprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
+						Instantiate(tileblackprefab, new Vector3(i - Fixcenter_x, j - Fixcenter_y, 0f), Quaternion.identity);
 					}
 				}
 			}
@@ -1457,7 +1457,7 @@ public class GridManager : MonoBehaviour
 				{
 				case 11:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[0], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[0], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(k, l);
 					breakboxobject[k, l] = newbreakbox;
@@ -1465,7 +1465,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 12:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[1], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[1], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(k, l);
 					breakboxobject[k, l] = newbreakbox;
@@ -1473,7 +1473,7 @@ public class GridManager : MonoBehaviour
 				}
 				case 13:
 				{
-					GameObject newbreakbox = UnityEngine.Object.Instantiate(BreakBoxPrefab[2], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newbreakbox = Instantiate(BreakBoxPrefab[2], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					newbreakbox.GetComponent<BreakBox>().grimanager = this;
 					newbreakbox.GetComponent<BreakBox>().myXY = new XY(k, l);
 					breakboxobject[k, l] = newbreakbox;
@@ -1481,19 +1481,19 @@ public class GridManager : MonoBehaviour
 				}
 				case 21:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[0], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = Instantiate(JellyPrefabs[0], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[k, l] = newjelly;
 					break;
 				}
 				case 22:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[1], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = Instantiate(JellyPrefabs[1], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[k, l] = newjelly;
 					break;
 				}
 				case 23:
 				{
-					GameObject newjelly = UnityEngine.Object.Instantiate(JellyPrefabs[2], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
+					GameObject newjelly = Instantiate(JellyPrefabs[2], new Vector3(k - Fixcenter_x, l - Fixcenter_y, 0f), Quaternion.identity);
 					jellyobject[k, l] = newjelly;
 					break;
 				}
@@ -1827,7 +1827,7 @@ public class GridManager : MonoBehaviour
 						}
 						if (row.Count >= 5 || column.Count - 1 >= 5)
 						{
-							if (!(Grid[column[g].X, column[g].Y].GO != null))
+							if (Grid[column[g].X, column[g].Y].GO == null)
 							{
 								continue;
 							}
@@ -2215,7 +2215,7 @@ public class GridManager : MonoBehaviour
 					// top row down. Each cell is scored through ThreatShowAddScore 0.4 s later, so
 					// the flash arrives first. Only one cell is put into tilesToDestroy to drive
 					// the rest of the chain.
-					if (!(JewelBlockObject[x, j] == null) || (Grid[x, j].TileType >= 0 && Grid[x, j].TileType <= 5) || Grid[x, j].TileType == 10)
+					if (JewelBlockObject[x, j] != null || (Grid[x, j].TileType >= 0 && Grid[x, j].TileType <= 5) || Grid[x, j].TileType == 10)
 					{
 						Grid[x, j].special = Special.None;
 						GameObject flashcreate = SimplePool.Spawn(flash, new Vector3(PlayerInput.colorx - Fixcenter_x, PlayerInput.colory - Fixcenter_y, 0f), Quaternion.identity);
