@@ -288,7 +288,7 @@ public class GridManager : MonoBehaviour
 		JewelBlockObject = new GameObject[GridWidth, GridHeight];
 		BoxJewelObject = new GameObject[GridWidth, GridHeight];
 		TileEmpty = new bool[GridWidth, GridHeight];
-		for (int i = 0; i < 19; i++)
+		for (int i = 0; i < AllCollectionPuzzle.Length; i++)
 		{
 			AllCollectionPuzzle[i] = new List<PuzzleData>();
 		}
@@ -2433,7 +2433,7 @@ public class GridManager : MonoBehaviour
 			// position in its list. This allows at most 50 runs per step.
 			int[] tilecreatecount = new int[50];
 			int[] tilecreatecount2 = new int[50];
-			for (int h = 0; h < 50; h++)
+			for (int h = 0; h < tilecreatecount.Length; h++)
 			{
 				tilecreatecount[h] = 0;
 				tilecreatecount2[h] = 0;
@@ -3485,7 +3485,7 @@ public class GridManager : MonoBehaviour
 
 	private void CheckAllPuzzleRotate(int x, int y)
 	{
-		for (int i = 0; i < 19; i++)
+		for (int i = 0; i < AllCollectionPuzzle.Length; i++)
 		{
 			if (AllCollectionPuzzle[i].Count <= 0)
 			{
@@ -3521,7 +3521,7 @@ public class GridManager : MonoBehaviour
 
 	private void CheckCollectionPuzzleComplete()
 	{
-		for (int i = 0; i < 19; i++)
+		for (int i = 0; i < AllCollectionPuzzle.Length; i++)
 		{
 			if (AllCollectionPuzzle[i].Count > 0)
 			{
