@@ -32,7 +32,7 @@ public class JellyBreak : MonoBehaviour
                 }
                 Instantiate(ParticleBreak, transform.position, Quaternion.identity);
                 // Decremented exactly once per block, on the hit that reaches Rigid.
-                --levelmanager.IceBlockCountDown;
+                levelmanager.IceBlockCountDown--;
                 Destroy(gameObject);
                 return;
             }

@@ -53,7 +53,7 @@ public class JewelBlock : MonoBehaviour
                 grimanager.BreakTileBlock(myX, myY, JewelBlockType, _tilespecial);
                 // Reached once per block, so SpiderBlockCountDown falls by exactly one for each
                 // broken jewel block.
-                --levelmanager.SpiderBlockCountDown;
+                levelmanager.SpiderBlockCountDown--;
                 Destroy(gameObject);
                 return;
             }
